@@ -10,6 +10,7 @@ using CommunityToolkit.Mvvm.Input;
 using DorneRex.Helpers;
 using DorneRex.Models;
 using DorneRex.Services;
+using DorneRex.Views;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -33,6 +34,9 @@ public partial class MailViewModel : ViewModelBase
 
     [ObservableProperty]
     private bool _isFoldersPaneOpen = true;
+
+    [ObservableProperty]
+    private bool _isFileLoaded;
 
     [ObservableProperty]
     private TreeNode _selectedNode = null!;
@@ -80,6 +84,7 @@ public partial class MailViewModel : ViewModelBase
         _settingsService = settingsService;
         // The view model stays subscribed to the application until Dispose removes this handler.
         Application.Current!.ActualThemeVariantChanged += OnThemeChanged;
+        Nodes.CollectionChanged += (s, e) => IsFileLoaded = Nodes.Count > 0;
         InitializeMailViewer();
     }
     public void InitializeMailViewer()
@@ -103,13 +108,13 @@ public partial class MailViewModel : ViewModelBase
         // colors belong to it.
         Dispatcher.UIThread.Post(() =>
         {
-            foreach (var message in Messages)
+            foreach (var message in FilteredMessages)
             {
                 message.RandomColor = ColorMapper.GetColorForEmail(message.SenderEmail);
             }
             if (SelectedMessage is not null)
             {
-                SelectedMessage.Body = SelectedMessage.Body;
+                OnPropertyChanged(nameof(SelectedMessage));
             }
         });
     }
@@ -119,32 +124,47 @@ public partial class MailViewModel : ViewModelBase
         FilterMessages();
     }
 
+    partial void OnSelectedNodeChanged(TreeNode value) => FilterMessagesCommand.Execute(null);
+
+    partial void OnSelectedMessageChanged(MessageInfo value)
+    {
+        Attachments.Clear();
+        foreach (var attachment in value?.Attachments ?? new())
+            Attachments.Add(attachment);
+    }
+
     partial void OnIsReadCheckedChanged(bool value)
     {
-        if (IsUnreadChecked)
+        if (value && IsUnreadChecked)
             IsUnreadChecked = false;
     }
 
     partial void OnIsUnreadCheckedChanged(bool value)
     {
-        if (IsReadChecked)
+        if (value && IsReadChecked)
             IsReadChecked = false;
     }
 
     [RelayCommand]
     public async Task SearchMessagesAsync(object sender)
     {
-
+        var window = new SearchMailWindow { DataContext = new SearchMailViewModel(Nodes) };
+        if (sender is Window owner)
+            await window.ShowDialog(owner);
+        else
+            window.Show();
     }
 
     [RelayCommand]
     public async Task ClearFiltersCommand(object sender)
     {
+        IsReadChecked = false;
+        IsUnreadChecked = false;
+        IsHasAttachmentsChecked = false;
+        // A changed FilterText reloads the list itself; an unchanged one is reloaded here.
+        if (FilterText == "")
+            await FilterMessages();
         FilterText = "";
-        FilterRead = false;
-        FilterUnread = false;
-        FilterHasAttachments = false;
-        await LoadMoreCommand();
     }
 
     [RelayCommand]

@@ -1,0 +1,34 @@
+using Aspose.Email.Storage.Olm;
+using DorneRex.Models;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+
+namespace DorneRex.Helpers;
+
+public static class PSTHelper
+{
+    /// <summary>
+    /// One root node for the archive file, with its folders below it as in the archive. Every
+    /// node keeps the archive's path and the folder's name and message count.
+    /// </summary>
+    public static Task<TreeNode?> PopulateTreeAsync(string filePath, IList<OlmFolder> folders)
+    {
+        var root = new TreeNode { Name = Path.GetFileName(filePath), File = filePath };
+        foreach (var folder in folders)
+        {
+            root.Nodes.Add(ToNode(folder, filePath));
+        }
+        return Task.FromResult<TreeNode?>(root);
+    }
+
+    private static TreeNode ToNode(OlmFolder folder, string filePath)
+    {
+        var node = new TreeNode { Name = folder.Name, File = filePath, Count = folder.MessageCount };
+        foreach (var subFolder in folder.SubFolders)
+        {
+            node.Nodes.Add(ToNode(subFolder, filePath));
+        }
+        return node;
+    }
+}

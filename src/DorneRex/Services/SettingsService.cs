@@ -1,0 +1,5 @@
+namespace DorneRex.Services;
+
+public class SettingsService : ISettingsService
+{
+}

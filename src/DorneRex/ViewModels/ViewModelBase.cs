@@ -1,0 +1,7 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+
+namespace DorneRex.ViewModels;
+
+public abstract class ViewModelBase : ObservableObject
+{
+}
