@@ -23,6 +23,7 @@ public class MailTests
 
         var root = Assert.Single(mail.Nodes);
         Assert.Equal("sample.olm", root.Name);
+        Assert.Equal(6 + 2 + 3 + 2 + 2, root.Count);
         var inbox = root.Nodes.Single(n => n.Name == "Inbox");
         Assert.Equal(3, inbox.Count);
         Assert.Equal(2, inbox.Nodes.Single(n => n.Name == "Projects").Count);

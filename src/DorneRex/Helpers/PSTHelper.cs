@@ -2,6 +2,7 @@ using Aspose.Email.Storage.Olm;
 using DorneRex.Models;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace DorneRex.Helpers;
@@ -19,8 +20,12 @@ public static class PSTHelper
         {
             root.Nodes.Add(ToNode(folder, filePath));
         }
+        // The archive counts the messages of all its folders.
+        root.Count = Total(root);
         return Task.FromResult<TreeNode?>(root);
     }
+
+    private static int Total(TreeNode node) => node.Count + node.Nodes.Sum(Total);
 
     private static TreeNode ToNode(OlmFolder folder, string filePath)
     {
