@@ -91,8 +91,13 @@ public class MailTests
     {
         var mail = await OpenAsync(Big);
 
+        // Typed fast: every keystroke reloads the list, and the last one decides.
+        mail.FilterText = "B";
+        mail.FilterText = "BO";
         mail.FilterText = "BOB@";
         await Until(() => mail.FilteredMessages.Count == 20);
+        await Task.Delay(300);
+        Assert.Equal(20, mail.FilteredMessages.Select(m => m.Subject).Distinct().Count());
         Assert.All(mail.FilteredMessages, m => Assert.Equal("bob@example.org", m.SenderEmail));
         await mail.LoadMoreCommandCommand.ExecuteAsync(null);
         Assert.Equal(22, mail.FilteredMessages.Count);

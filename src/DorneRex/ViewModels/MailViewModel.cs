@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using WebViewCore.Events;
 
@@ -56,6 +57,8 @@ public partial class MailViewModel : ViewModelBase
     public ObservableCollection<MessageInfo> FilteredMessages { get; set; } = new();
 
     public int LoadIndex { get; set; } = 0;
+
+    private readonly SemaphoreSlim _filterGate = new(1, 1);
 
     [ObservableProperty]
     private string _filterText = "";
@@ -158,13 +161,11 @@ public partial class MailViewModel : ViewModelBase
     [RelayCommand]
     public async Task ClearFiltersCommand(object sender)
     {
+        FilterText = "";
         IsReadChecked = false;
         IsUnreadChecked = false;
         IsHasAttachmentsChecked = false;
-        // A changed FilterText reloads the list itself; an unchanged one is reloaded here.
-        if (FilterText == "")
-            await FilterMessages();
-        FilterText = "";
+        await FilterMessages();
     }
 
     [RelayCommand]
@@ -266,6 +267,11 @@ public partial class MailViewModel : ViewModelBase
     [RelayCommand]
     public async Task FilterMessages()
     {
+        // One run at a time: each keystroke in the filter box starts one, and runs that overlap
+        // would mix their pages into the list.
+        await _filterGate.WaitAsync();
+        try
+        {
         // Paging must restart at the folder's first message, or Skip(LoadIndex) would continue
         // from the previous folder or filter.
         LoadIndex = 0;
@@ -277,6 +283,11 @@ public partial class MailViewModel : ViewModelBase
         HasMessages = FilteredMessages.Count > 0;
         if (HasMessages)
             SelectedMessage = FilteredMessages.First();
+        }
+        finally
+        {
+            _filterGate.Release();
+        }
     }
 
     private async void OnNavigationStarting(object? sender, WebViewUrlLoadingEventArg e)
