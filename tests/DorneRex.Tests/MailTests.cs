@@ -61,12 +61,18 @@ public class MailTests
     {
         var mail = await OpenAsync(Sample);
         await mail.PopulateTree(Big);
+        await mail.FilterMessagesCommand.ExecutionTask!;
 
+        // The list shows big.olm's Inbox, so it stays.
         await mail.RemoveCommandCommand.ExecuteAsync(mail.Nodes[0]);
         Assert.Equal("big.olm", Assert.Single(mail.Nodes).Name);
+        Assert.Equal(20, mail.FilteredMessages.Count);
+
         await mail.RemoveCommandCommand.ExecuteAsync(mail.Nodes[0]);
+        await mail.FilterMessagesCommand.ExecutionTask!;
         Assert.Empty(mail.Nodes);
         Assert.False(mail.IsFileLoaded);
+        Assert.Empty(mail.FilteredMessages);
     }
 
     [AvaloniaFact]

@@ -250,6 +250,9 @@ public partial class MailViewModel : ViewModelBase
         if (rootNode is not null)
         {
             Nodes.Remove(rootNode);
+            // The removed archive's messages leave the list with it.
+            if (SelectedNode?.File == rootNode.File)
+                SelectedNode = null!;
         }
     }
 
