@@ -288,11 +288,12 @@ namespace DorneRex
                             if (filterDateCheckBox.Checked && (itemDateTime < fromDatePicker.Value.Date || itemDateTime > toDatePicker.Value.Date))
                                 continue;
 
+                            // Only Unread keeps the unread messages, and Only Read the read ones.
                             flag = (!this.onlyUnreadCheckBox.Checked ||
-                                    mapiMessage.Flags.HasFlag(MapiMessageFlags.MSGFLAG_READ));
+                                    !mapiMessage.Flags.HasFlag(MapiMessageFlags.MSGFLAG_READ));
 
                             flag2 = (this.onlyReadCheckBox.Checked ?
-                                    (!mapiMessage.Flags.HasFlag(MapiMessageFlags.MSGFLAG_READ)) : true);
+                                    (mapiMessage.Flags.HasFlag(MapiMessageFlags.MSGFLAG_READ)) : true);
 
                             // When With Attachment is ticked, the converted message must carry at
                             // least one attachment.
@@ -772,7 +773,8 @@ namespace DorneRex
                 bool flag3 = this.saveFileDialog.ShowDialog() == DialogResult.OK;
                 if (flag3)
                 {
-                    mailMessage.Save(this.GetUniqueFileName(this.saveFileDialog.FileName + StringResources.Txt_ExtMHT, StringResources.Txt_ExtMHT), SaveOptions.DefaultHtml);
+                    // The .mht file gets MHTML, as the export of MailExportForm writes it.
+                    mailMessage.Save(this.GetUniqueFileName(this.saveFileDialog.FileName + StringResources.Txt_ExtMHT, StringResources.Txt_ExtMHT), SaveOptions.DefaultMhtml);
                 }
             }
             else
