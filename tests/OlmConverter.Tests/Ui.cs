@@ -29,7 +29,7 @@ namespace OlmConverter.Tests
             this.timer.Start();
         }
 
-        /// <summary>"Type" for each form handled, "MessageBox: text" for each message box.</summary>
+        /// <summary>"Type" for each form handled, "MessageBox: text" for each message box, "Error: text" for a handler that failed.</summary>
         public List<string> Shown { get; } = new List<string>();
 
         public Ui On<T>(Action<T> handler)
@@ -108,7 +108,17 @@ namespace OlmConverter.Tests
                 this.Shown.Add(messageBox ? "MessageBox: " + form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form) : form.GetType().Name);
                 // Posted, not run here: Mono's timer does not tick again until its handler returns,
                 // and the handler may open a dialog of its own.
-                form.BeginInvoke(new Action(() => (handler ?? (f => f.Close()))(form)));
+                form.BeginInvoke(new Action(() =>
+                {
+                    try
+                    {
+                        (handler ?? (f => f.Close()))(form);
+                    }
+                    catch (Exception exception)
+                    {
+                        this.Shown.Add("Error: " + exception.Message);
+                    }
+                }));
             }
         }
     }
