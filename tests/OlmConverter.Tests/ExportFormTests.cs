@@ -26,6 +26,12 @@ namespace OlmConverter.Tests
         {
             ExportForm form = new ExportForm(tree, trial);
             form.Show();
+            return Fill(form, destination, type);
+        }
+
+        /// <summary>Sets the destination, turns the log off and picks the type's radio button.</summary>
+        private static ExportForm Fill(ExportForm form, string destination, string type)
+        {
             Ui.Find<CheckBox>(form, Log).Checked = false;
             Ui.Find<TextBox>(form, Destination).Text = destination;
             Ui.Find<RadioButton>(form, type).Checked = true;
@@ -237,6 +243,28 @@ namespace OlmConverter.Tests
         }
 
         [Fact]
+        public void LogOnThatFailsIsReportedAndCancelLeavesTheUpload()
+        {
+            string dir;
+            string sample = Ui.Sample(out dir);
+            string blocked = Path.Combine(dir, "mailbox-is-a-file");
+            File.WriteAllText(blocked, string.Empty);
+            Environment.SetEnvironmentVariable("OLM_EXCHANGE_MAILBOX", blocked);
+            using (Ui ui = new Ui().On<OptionsDialog>(d => Ui.Click(d, "okButton")).On<SourceSelectionDialog>(d => Ui.Click(d, "okButton")).On<TreeSelectionDialog>(d =>
+            {
+                Ui.Click(d, "okButton");
+                Ui.Click(d, "cancelButton");
+            }))
+            using (ExportForm form = Open(Ui.Tree(sample), true, Path.Combine(dir, "out"), "592795982"))
+            {
+                Ui.Click(form, Convert);
+                Assert.Equal(new[] { "OptionsDialog", "SourceSelectionDialog", "TreeSelectionDialog" }, ui.Shown.Take(3));
+                Assert.StartsWith("MessageBox: ", ui.Shown[3]);
+                Assert.Equal(4, ui.Shown.Count);
+            }
+        }
+
+        [Fact]
         public void UploadUnderAMissingInboxAsksForTheSettings()
         {
             string dir;
@@ -340,7 +368,7 @@ namespace OlmConverter.Tests
         }
 
         [Fact]
-        public void TrialAsksFirstAndConvertsTwentyItemsAFolder()
+        public void FromTheStartTheTrialAsksFirstAndConvertsTwentyItemsAFolder()
         {
             string dir = OlmArchiveBuilder.NewTempFolder();
             OlmArchiveBuilder builder = new OlmArchiveBuilder();
@@ -349,6 +377,9 @@ namespace OlmConverter.Tests
                 builder.Mail("Inbox", "Message " + i, "Bob", "bob@example.org", "Body " + i);
             }
 
+            MainForm mainForm = new MainForm();
+            mainForm.AddArchives(new[] { builder.Save(Path.Combine(dir, "big.olm")) });
+            mainForm.Show();
             string destination = Path.Combine(dir, "out");
             string choice = "cancelButton";
             using (Ui ui = new Ui().On<NoticeDialog>(d => d.Close()).On<OptionsDialog>(d =>
@@ -359,18 +390,23 @@ namespace OlmConverter.Tests
                 }
 
                 Ui.Click(d, choice == "cancelButton" ? choice : "okButton");
-            }))
-            using (ExportForm form = Open(Ui.Tree(builder.Save(Path.Combine(dir, "big.olm"))), true, destination, Eml))
+            }).On<ExportForm>(form =>
             {
-                Ui.Click(form, Convert);
+                Ui.Click(Fill(form, destination, Eml), Convert);
                 choice = "buyRadioButton";
                 Ui.Click(form, Convert);
                 Assert.Empty(Output(destination));
                 choice = "continueTrialRadioButton";
                 Ui.Click(form, Convert);
-                Assert.Equal(new[] { "OptionsDialog", "OptionsDialog", "NoticeDialog", "OptionsDialog", Done }, ui.Shown);
+                form.Close();
+            }))
+            {
+                Ui.Click(mainForm, "exportButton");
+                Assert.Equal(new[] { "ExportForm", "OptionsDialog", "OptionsDialog", "NoticeDialog", "OptionsDialog", Done }, ui.Shown);
                 Assert.Equal(20, Output(destination).Length);
             }
+
+            mainForm.Dispose();
         }
 
         [Fact]

@@ -23,6 +23,11 @@ namespace OlmConverter.Tests
             string dir;
             MailSearchForm form = new MailSearchForm(Ui.Tree(Ui.Sample(out dir)), trial);
             form.Show();
+            return TickMailFolders(form);
+        }
+
+        private static MailSearchForm TickMailFolders(MailSearchForm form)
+        {
             foreach (TreeNode folder in Ui.Find<TreeView>(form, "tvFold_ol").Nodes[0].Nodes[0].Nodes)
             {
                 folder.Checked = folder.ToolTipText == "Inbox" || folder.ToolTipText == "Sent Items";
@@ -198,12 +203,16 @@ namespace OlmConverter.Tests
         }
 
         [Fact]
-        public void TrialShowsTheNoticeInsteadOfSaving()
+        public void FromTheStartTheTrialShowsTheNoticeInsteadOfSaving()
         {
-            using (Ui ui = new Ui().On<NoticeDialog>(f => f.Close()))
-            using (MailSearchForm form = Open(true))
+            string dir;
+            MainForm mainForm = new MainForm();
+            mainForm.AddArchives(new[] { Ui.Sample(out dir) });
+            mainForm.Show();
+            Ui ui = new Ui().On<NoticeDialog>(f => f.Close());
+            using (ui.On<MailSearchForm>(form =>
             {
-                Ui.Find<TextBox>(form, "To").Text = "me@";
+                Ui.Find<TextBox>(TickMailFolders(form), "To").Text = "me@";
                 Search(form, ui);
                 ListView list = Ui.Find<ListView>(form, "auiList");
                 list.Items[0].Checked = true;
@@ -214,8 +223,14 @@ namespace OlmConverter.Tests
                     item.PerformClick();
                 }
 
-                Assert.Equal(Enumerable.Repeat("NoticeDialog", 6), ui.Shown.Skip(1));
+                form.Close();
+            }))
+            {
+                Ui.Click(mainForm, "filterButton");
+                Assert.Equal(new[] { "MailSearchForm", "MessageBox: 6" + StringResources.Txt_Int_FilterCompletedMsg }.Concat(Enumerable.Repeat("NoticeDialog", 6)), ui.Shown);
             }
+
+            mainForm.Dispose();
         }
     }
 }

@@ -34,5 +34,25 @@ namespace OlmConverter.Tests
 
             mainForm.Dispose();
         }
+
+        [Fact]
+        public void AFileThatIsNoArchiveIsReportedAndLeavesTheFormsClosed()
+        {
+            string dir;
+            Ui.Sample(out dir);
+            string notAnArchive = Path.Combine(dir, "notes.olm");
+            File.WriteAllText(notAnArchive, "not a zip");
+            using (Ui ui = new Ui())
+            using (MainForm mainForm = new MainForm())
+            {
+                mainForm.Show();
+                mainForm.AddArchives(new[] { notAnArchive });
+                Assert.Single(ui.Shown);
+                Assert.StartsWith("MessageBox: " + notAnArchive + ": ", ui.Shown[0]);
+                Assert.Empty(Ui.Find<TreeView>(mainForm, "archiveTree").Nodes[0].Nodes);
+                Assert.False(Ui.Find<Button>(mainForm, "exportButton").Enabled);
+                Assert.False(Ui.Find<Button>(mainForm, "filterButton").Enabled);
+            }
+        }
     }
 }
