@@ -28,8 +28,6 @@ public partial class MessageInfo : ObservableObject
     /// <summary>The attachments, without the ones shown inside the body.</summary>
     public List<MapiAttachment> Attachments { get; private set; } = new();
 
-    public bool HasAttachments => Attachments.Count > 0;
-
     [ObservableProperty]
     private IBrush? _randomColor;
 
