@@ -21,6 +21,9 @@ namespace OlmConverter.Tests
         private const string Pst = "592796869";
         private const string Eml = "592796735";
         private const string Done = "MessageBox: 592795885";
+        private const string LogFolder = "592795500";
+        private const string FirstUpload = "592795982";
+        private const string SecondUpload = "592795994";
 
         private static ExportForm Open(TreeView tree, bool trial, string destination, string type)
         {
@@ -58,9 +61,9 @@ namespace OlmConverter.Tests
             using (ExportForm form = new ExportForm(Ui.Tree(Ui.Sample(out dir)), false))
             {
                 form.Show();
-                Ui.Find<RadioButton>(form, "592797270").Checked = true;
+                Ui.Find<RadioButton>(form, "592797270").Checked = true; // pick folders: none is ticked
                 Ui.Click(form, Convert);
-                Ui.Find<RadioButton>(form, "592797319").Checked = true;
+                Ui.Find<RadioButton>(form, "592797319").Checked = true; // the whole archive
                 Ui.Click(form, Convert);
                 Ui.Find<TextBox>(form, Destination).Text = Path.Combine(dir, "out");
                 Ui.Click(form, Convert);
@@ -122,12 +125,12 @@ namespace OlmConverter.Tests
         }
 
         [Theory]
-        [InlineData("592796926", "592805887")]
-        [InlineData(Eml, "592798588")]
-        [InlineData("592796825", "592792443")]
-        [InlineData("592796797", "592805529")]
-        [InlineData("592796693", "592798648")]
-        [InlineData("592796764", "592805519")]
+        [InlineData("592796926", "592805887")] // MSG
+        [InlineData(Eml, "592798588")] // EML
+        [InlineData("592796825", "592792443")] // EMLX
+        [InlineData("592796797", "592805529")] // HTML
+        [InlineData("592796693", "592798648")] // MHTML
+        [InlineData("592796764", "592805519")] // body text
         public void FileJobsWriteAFilePerMessageInTheArchivesFolders(string type, string extension)
         {
             string dir;
@@ -148,7 +151,8 @@ namespace OlmConverter.Tests
         }
 
         [Theory]
-        [InlineData("592797461", "sample/sample*.mbox")]
+        [InlineData("592797461", "sample/sample*.mbox")] // one mbox per archive
+        // one mbox per folder; contacts to vCard and calendars to iCalendar beside the archive's folder
         [InlineData("592797404", "sample/Inbox.mbox|sample/Inbox592792407/Projects.mbox|sample/Notes.mbox|sample/Sent Items.mbox|sample/Tasks.mbox|sample592790629/Ada Lovelace592790642|sample592790629/Alan Turing592790642|sample592792346/Design review592797707|sample592792346/Release day592797707|sample592792346/Team lunch592797707")]
         public void MboxJobsWriteOneMboxPerArchiveOrPerFolder(string type, string expected)
         {
@@ -170,9 +174,9 @@ namespace OlmConverter.Tests
         }
     
         [Theory]
-        [InlineData("592797518")]
-        [InlineData("592797660")]
-        [InlineData("592797612")]
+        [InlineData("592797518")] // contacts to vCard
+        [InlineData("592797660")] // contacts to CSV
+        [InlineData("592797612")] // calendars to iCalendar
         public void ContactAndCalendarJobsRunToTheEnd(string type)
         {
             string dir;
@@ -208,7 +212,7 @@ namespace OlmConverter.Tests
             string sample = Ui.Sample(out dir);
             string mailbox;
             using (Ui ui = Exchange(out mailbox).On<SourceSelectionDialog>(d => Ui.Click(d, "okButton")))
-            using (ExportForm form = Open(Ui.Tree(sample), true, Path.Combine(dir, "out"), "592795982"))
+            using (ExportForm form = Open(Ui.Tree(sample), true, Path.Combine(dir, "out"), FirstUpload))
             {
                 Ui.Click(form, Convert);
                 Assert.Equal(new[] { "OptionsDialog", "SourceSelectionDialog", "TreeSelectionDialog", "MessageBox: 592796612" }, ui.Shown);
@@ -231,7 +235,7 @@ namespace OlmConverter.Tests
                 Ui.Find<TextBox>(d, "folderTextBox").Text = "Backup";
                 Ui.Click(d, "okButton");
             }))
-            using (ExportForm form = Open(Ui.Tree(sample), true, Path.Combine(dir, "out"), "592795994"))
+            using (ExportForm form = Open(Ui.Tree(sample), true, Path.Combine(dir, "out"), SecondUpload))
             {
                 Ui.Click(form, Convert);
                 Assert.Equal(new[] { "OptionsDialog", "SourceSelectionDialog", "FileListDialog", "MessageBox: 592795696" }, ui.Shown);
@@ -255,7 +259,7 @@ namespace OlmConverter.Tests
                 Ui.Click(d, "okButton");
                 Ui.Click(d, "cancelButton");
             }))
-            using (ExportForm form = Open(Ui.Tree(sample), true, Path.Combine(dir, "out"), "592795982"))
+            using (ExportForm form = Open(Ui.Tree(sample), true, Path.Combine(dir, "out"), FirstUpload))
             {
                 Ui.Click(form, Convert);
                 Assert.Equal(new[] { "OptionsDialog", "SourceSelectionDialog", "TreeSelectionDialog" }, ui.Shown.Take(3));
@@ -275,7 +279,7 @@ namespace OlmConverter.Tests
                 Ui.Find<RadioButton>(d, "inboxRadioButton").Checked = true;
                 Ui.Click(d, "okButton");
             }).On<SettingsDialog>(d => d.Close()))
-            using (ExportForm form = Open(Ui.Tree(sample), true, Path.Combine(dir, "out"), "592795994"))
+            using (ExportForm form = Open(Ui.Tree(sample), true, Path.Combine(dir, "out"), SecondUpload))
             {
                 Ui.Click(form, Convert);
                 Assert.Equal(new[] { "OptionsDialog", "SourceSelectionDialog", "FileListDialog", "SettingsDialog" }, ui.Shown);
@@ -291,7 +295,7 @@ namespace OlmConverter.Tests
             using (Ui ui = new Ui())
             using (ExportForm form = Open(Ui.Tree(sample), false, destination, Eml))
             {
-                Ui.Find<CheckBox>(form, "592794018").Checked = true;
+                Ui.Find<CheckBox>(form, "592794018").Checked = true; // date range, from and to
                 Ui.Find<DateTimePicker>(form, "592795387").Value = new DateTime(2024, 3, 6);
                 Ui.Find<DateTimePicker>(form, "592795322").Value = new DateTime(2024, 3, 7);
                 Ui.Click(form, Convert);
@@ -310,7 +314,7 @@ namespace OlmConverter.Tests
             using (ExportForm form = Open(Ui.Tree(sample), false, Path.Combine(dir, "out"), Eml))
             {
                 Ui.Find<CheckBox>(form, Log).Checked = true;
-                Ui.Find<TextBox>(form, "592795500").Text = dir;
+                Ui.Find<TextBox>(form, LogFolder).Text = dir;
                 Ui.Click(form, Convert);
                 string log = File.ReadAllText(Directory.GetFiles(Path.Combine(dir, "NordeLix_Logs"), "Log_*.txt").Single());
                 Assert.Contains(" Conversion Start", log);
@@ -353,7 +357,7 @@ namespace OlmConverter.Tests
             using (ExportForm form = Open(Ui.Tree(builder.Save(Path.Combine(dir, "big.olm"))), false, Path.Combine(dir, "out"), Eml))
             {
                 Ui.Find<CheckBox>(form, Log).Checked = true;
-                Ui.Find<TextBox>(form, "592795500").Text = dir;
+                Ui.Find<TextBox>(form, LogFolder).Text = dir;
                 Ui.Click(form, Convert);
                 Assert.Equal(new[] { "MailExportForm" }, ui.Shown);
                 int cancelled = count();
@@ -414,7 +418,7 @@ namespace OlmConverter.Tests
         {
             string dir;
             using (Ui ui = new Ui())
-            using (ExportForm form = Open(Ui.Tree(Ui.Sample(out dir)), false, dir, "592795982"))
+            using (ExportForm form = Open(Ui.Tree(Ui.Sample(out dir)), false, dir, FirstUpload))
             {
                 Assert.Equal(new[] { "MessageBox: 592796009" }, ui.Shown);
                 Assert.True(Ui.Find<RadioButton>(form, Pst).Checked);
