@@ -111,7 +111,7 @@ namespace DorneRex
                 subject = subject.Replace(c, '-');
             }
 
-            return subject.Length > 25 ? subject.Substring(0, 25) : subject;
+            return subject.Length > 25 ? subject.Substring(0, 24) : subject;
         }
 
         /// <summary>name + extension, or with the first free counter: "name (2).eml".</summary>
