@@ -1,3 +1,4 @@
+using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Olm;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -8,4 +9,7 @@ namespace DorneRex.Services;
 public interface IPSTDataService
 {
     Task<IList<OlmFolder>> GetEmailFoldersAsync(string filePath);
+
+    /// <summary>The archive's contacts, appointments, tasks or notes: the items of type T of its folders.</summary>
+    Task<IList<T>> GetItemsAsync<T>(string filePath) where T : class, IMapiMessageItem;
 }

@@ -1,6 +1,14 @@
+using Aspose.Email.Mapi;
+using DorneRex.Models;
+using DorneRex.Services;
+using System.Collections.ObjectModel;
+
 namespace DorneRex.ViewModels;
 
-/// <summary>The Contact tab; its content comes with the tab's own work.</summary>
-public class ContactViewModel : ViewModelBase
+/// <summary>The People tab: the contacts of the open archives.</summary>
+public class ContactViewModel : ArchiveItemsViewModel<MapiContact>
 {
+    public ContactViewModel(IPSTDataService pstDataService, ObservableCollection<TreeNode> nodes) : base(pstDataService, nodes)
+    {
+    }
 }

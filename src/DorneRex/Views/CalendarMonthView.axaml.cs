@@ -48,7 +48,7 @@ public partial class CalendarMonthView : UserControl
     }
     private async void MonthViewListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-       await OpenDrawer();
+       if (e.AddedItems.Count > 0) await OpenDrawer();
     }
     /// <summary>
     /// Does nothing when the DataContext is not a MonthViewModel.
@@ -108,12 +108,12 @@ public partial class CalendarMonthView : UserControl
 
     private void AppointmentsListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-        EventsListBox.SelectedItem = null;
+        if (e.AddedItems.Count > 0) EventsListBox.SelectedItem = null;
     }
 
     private void EventsListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-        AppointmentsListBox.SelectedItem = null;
+        if (e.AddedItems.Count > 0) AppointmentsListBox.SelectedItem = null;
     }
 
     private async void OverflowBorder_PointerPressed(object sender, PointerPressedEventArgs e)
