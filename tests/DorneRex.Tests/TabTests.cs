@@ -69,6 +69,7 @@ public class TabTests
         var details = FlyoutBase.GetAttachedFlyout(appointment)!;
         Assert.True(details.IsOpen);
         Assert.Same(day12.Appointments[1], ((ContentControl)((Flyout)details).Content!).Content);
+        // Shown, not changed: a two-way binding of the shown time would write it back as today's.
         Assert.Equal(new DateTime(2024, 3, 12, 12, 30, 0), day12.Appointments[1].StartDate);
         details.Hide();
         Assert.Equal(1, appointments.SelectedIndex);
