@@ -316,7 +316,7 @@ namespace OlmConverter.Tests
                 Ui.Find<CheckBox>(form, Log).Checked = true;
                 Ui.Find<TextBox>(form, LogFolder).Text = dir;
                 Ui.Click(form, Convert);
-                string log = File.ReadAllText(Directory.GetFiles(Path.Combine(dir, "NordeLix_Logs"), "Log_*.txt").Single());
+                string log = File.ReadAllText(Directory.GetFiles(dir, "Log_*.txt", SearchOption.AllDirectories).Single());
                 Assert.Contains(" Conversion Start", log);
                 Assert.Contains(" Conversion Completed Successfully.", log);
             }
@@ -364,7 +364,7 @@ namespace OlmConverter.Tests
                 Thread.Sleep(300);
                 Assert.Equal(cancelled, count());
                 Assert.InRange(cancelled, 1, 999);
-                string log = File.ReadAllText(Directory.GetFiles(Path.Combine(dir, "NordeLix_Logs")).Single());
+                string log = File.ReadAllText(Directory.GetFiles(dir, "Log_*.txt", SearchOption.AllDirectories).Single());
                 Assert.Contains(" Conversion Paused", log);
                 Assert.Contains(" Conversion Resumed", log);
                 Assert.Contains(" Conversion Aborted.", log);
