@@ -2592,7 +2592,7 @@ public sealed partial class MailExportForm : Form
     // Aborts the running conversion
     private void CancelButton_Click(object sender, EventArgs e)
     {
-        if (this.thrd != null && this.thrd.ThreadState == System.Threading.ThreadState.Running)
+        if (this.thrd != null && (this.thrd.ThreadState & ~System.Threading.ThreadState.WaitSleepJoin) == System.Threading.ThreadState.Running)
         {
             this.thrd.Abort();
             if (this.enableLog == true)

@@ -346,13 +346,7 @@ namespace OlmConverter.Tests
                 Assert.Equal(paused, count());
                 stop.PerformClick();
                 Ui.WaitFor(() => count() > paused);
-                // Cancel acts only while the conversion thread is running, not while it waits for
-                // this thread: clicked as a user clicks, between the messages this thread handles.
-                for (DateTime end = DateTime.Now.AddMinutes(1); f.DialogResult != DialogResult.Abort && DateTime.Now < end;)
-                {
-                    Application.DoEvents();
-                    Ui.Click(f, "cancelButton");
-                }
+                Ui.Click(f, "cancelButton");
             }))
             using (ExportForm form = Open(Ui.Tree(builder.Save(Path.Combine(dir, "big.olm"))), false, Path.Combine(dir, "out"), Eml))
             {
