@@ -211,14 +211,15 @@ namespace DorneRex
                 }
 
                 this.searchThread.Start();
+                // Filter stays disabled while the search runs, so that no second search runs
+                // beside it; EndSearch and StopSearch enable it again.
+                return;
             }
             else
             {
                 MessageBox.Show(StringResources.Txt_Err_Valid_Filter, StringResources.InfoMsg, MessageBoxButtons.OK,
                     MessageBoxIcon.Asterisk);
             }
-            // Re-enabled as soon as the thread is started, so the button is not held disabled for
-            // the length of the search.
             this.filterButton.Enabled = true;
         }
         /// <summary>
@@ -463,10 +464,14 @@ namespace DorneRex
             this.fromDatePicker.ResetText();
             this.toDatePicker.ResetText();
             this.messageList.Items.Clear();
-            bool flag = this.searchThread != null && this.searchThread.ThreadState == System.Threading.ThreadState.Running;
+            this.foundMessages.Clear();
+            // The search thread also counts as running while it waits in Invoke for this thread.
+            bool flag = this.searchThread != null && (this.searchThread.ThreadState & ~System.Threading.ThreadState.WaitSleepJoin) == System.Threading.ThreadState.Running;
             if (flag)
             {
                 this.searchThread.Abort();
+                // Posted, so that it runs after the updates that the thread had already posted.
+                this.BeginInvoke(new MethodInvoker(this.StopSearch));
             }
             this.progressPictureBox.Visible = false;
             this.withAttachmentCheckBox.Checked = false;
@@ -1335,6 +1340,7 @@ namespace DorneRex
         /// </summary>
         private void EndSearch()
         {
+            this.filterButton.Enabled = true;
             this.cancelButton.Enabled = false;
             this.progressPictureBox.Visible = false;
             bool flag = this.messageList.Items.Count > 0;
@@ -1349,6 +1355,7 @@ namespace DorneRex
         }
         private void StopSearch()
         {
+            this.filterButton.Enabled = true;
             this.cancelButton.Enabled = false;
             this.progressPictureBox.Visible = false;
         }

@@ -133,6 +133,26 @@ namespace OlmConverter.Tests
                 Assert.Equal(string.Empty, Ui.Find<TextBox>(form, "To").Text);
                 Assert.False(Ui.Find<CheckBox>(form, "chbUnread").Checked);
                 Assert.Empty(list.Items);
+
+                // Reset also stops a search that waits on the form's thread: no hit comes in after.
+                int shown = ui.Shown.Count;
+                Ui.Find<TextBox>(form, "To").Text = "me@";
+                Ui.Click(form, Filter);
+                Thread.Sleep(200);
+                Ui.Click(form, "Button4");
+                Ui.WaitFor(() => !Ui.Find<Button>(form, "Button2").Enabled);
+                Assert.Empty(list.Items);
+                Assert.Equal(shown, ui.Shown.Count);
+
+                // A second click on Filter while the search runs starts no second search.
+                Ui.Find<TextBox>(form, "To").Text = "me@";
+                Ui.Click(form, Filter);
+                Ui.Click(form, Filter);
+                Ui.WaitFor(() => ui.Shown.Count > shown);
+                Thread.Sleep(300);
+                Application.DoEvents();
+                Assert.Equal(6, list.Items.Count);
+                Assert.Equal(shown + 1, ui.Shown.Count);
             }
         }
 
