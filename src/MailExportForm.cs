@@ -2592,8 +2592,11 @@ public sealed partial class MailExportForm : Form
     // Aborts the running conversion
     private void CancelButton_Click(object sender, EventArgs e)
     {
-        if (this.thrd != null && (this.thrd.ThreadState & ~System.Threading.ThreadState.WaitSleepJoin) == System.Threading.ThreadState.Running)
+        if (this.thrd != null && (this.thrd.ThreadState & ~(System.Threading.ThreadState.WaitSleepJoin | System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) == System.Threading.ThreadState.Running)
         {
+            // A paused conversion is resumed first: a suspended thread can't be aborted.
+            if ((this.thrd.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) != 0)
+                this.thrd.Resume();
             this.thrd.Abort();
             if (this.enableLog == true)
             {

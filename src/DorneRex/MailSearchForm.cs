@@ -586,9 +586,9 @@ namespace DorneRex
                 bool flag3 = this.saveFileDialog.ShowDialog() == DialogResult.OK;
                 if (flag3)
                 {
-                    // The extension is appended to whatever name the dialog returns before the
-                    // path is made unique.
-                    mailMessage.Save(this.GetUniqueFileName(this.saveFileDialog.FileName + StringResources.Txt_ExtEML, StringResources.Txt_ExtEML), SaveOptions.DefaultEml);
+                    // The dialog has already added the filter's extension to the name; the path
+                    // is made unique.
+                    mailMessage.Save(this.GetUniqueFileName(this.saveFileDialog.FileName, StringResources.Txt_ExtEML), SaveOptions.DefaultEml);
                 }
             }
             else
@@ -633,7 +633,7 @@ namespace DorneRex
                 bool flag3 = this.saveFileDialog.ShowDialog() == DialogResult.OK;
                 if (flag3)
                 {
-                    mailMessage.Save(this.GetUniqueFileName(this.saveFileDialog.FileName + StringResources.Txt_ExtMSG, StringResources.Txt_ExtMSG), SaveOptions.DefaultMsg);
+                    mailMessage.Save(this.GetUniqueFileName(this.saveFileDialog.FileName, StringResources.Txt_ExtMSG), SaveOptions.DefaultMsg);
                 }
             }
             else
@@ -680,7 +680,7 @@ namespace DorneRex
                 {
                     // BodyRtf is written as text with StreamWriter's default encoding. Disposing
                     // the writer also closes the file.
-                    using (FileStream fileStream = new FileStream(this.GetUniqueFileName(this.saveFileDialog.FileName + StringResources.Txt_ExtRTF, StringResources.Txt_ExtRTF), FileMode.Create))
+                    using (FileStream fileStream = new FileStream(this.GetUniqueFileName(this.saveFileDialog.FileName, StringResources.Txt_ExtRTF), FileMode.Create))
                     using (TextWriter textWriter = new StreamWriter(fileStream))
                     {
                     textWriter.Write(mapiMessage.BodyRtf);
@@ -730,7 +730,7 @@ namespace DorneRex
                 bool flag3 = this.saveFileDialog.ShowDialog() == DialogResult.OK;
                 if (flag3)
                 {
-                    mailMessage.Save(this.GetUniqueFileName(this.saveFileDialog.FileName + StringResources.Txt_ExtHTM, StringResources.Txt_ExtHTM), SaveOptions.DefaultHtml);
+                    mailMessage.Save(this.GetUniqueFileName(this.saveFileDialog.FileName, StringResources.Txt_ExtHTM), SaveOptions.DefaultHtml);
                 }
             }
             else
@@ -779,7 +779,7 @@ namespace DorneRex
                 if (flag3)
                 {
                     // The .mht file gets MHTML, as the export of MailExportForm writes it.
-                    mailMessage.Save(this.GetUniqueFileName(this.saveFileDialog.FileName + StringResources.Txt_ExtMHT, StringResources.Txt_ExtMHT), SaveOptions.DefaultMhtml);
+                    mailMessage.Save(this.GetUniqueFileName(this.saveFileDialog.FileName, StringResources.Txt_ExtMHT), SaveOptions.DefaultMhtml);
                 }
             }
             else

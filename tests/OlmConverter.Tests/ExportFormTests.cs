@@ -346,7 +346,13 @@ namespace OlmConverter.Tests
                 Assert.Equal(paused, count());
                 stop.PerformClick();
                 Ui.WaitFor(() => count() > paused);
+                stop.PerformClick();
                 Ui.Click(f, "cancelButton");
+                // Should Cancel not take while paused, the conversion runs to its end: the test fails, not hangs.
+                if (f.Visible)
+                {
+                    stop.PerformClick();
+                }
             }))
             using (ExportForm form = Open(Ui.Tree(builder.Save(Path.Combine(dir, "big.olm"))), false, Path.Combine(dir, "out"), Eml))
             {
