@@ -698,7 +698,7 @@ public sealed partial class MailExportForm : Form
                     try
                     {
                         string tempMboxFile = mboxFile + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name) + DateTime.Now.ToLongTimeString().Replace(":", string.Empty).Replace("\\", string.Empty) + ".mbox";
-                        FileStream fsStream = new FileStream(tempMboxFile, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                        FileStream fsStream = new FileStream(tempMboxFile, FileMode.Create, FileAccess.ReadWrite);
                         try
                         {
                             using (MboxrdStorageWriter writer = new MboxrdStorageWriter(fsStream, false))
@@ -2180,7 +2180,7 @@ public sealed partial class MailExportForm : Form
                         this.label2.Text = StringDecoder.DecryptString(592789526) + subfolderName + StringDecoder.DecryptString(592790443);
                     }));
 
-                    FileStream fsStream = new FileStream(mboxFileName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                    FileStream fsStream = new FileStream(mboxFileName, FileMode.Create, FileAccess.ReadWrite);
                     try
                     {
                         MboxrdStorageWriter writer = new MboxrdStorageWriter(fsStream, false);
@@ -2356,10 +2356,12 @@ public sealed partial class MailExportForm : Form
         }
         else if (saveFormat == StringDecoder.DecryptString(592795879))
         {
-            FileStream fs = new FileStream(this.GetUniqueFileName(mboxFile + StringDecoder.DecryptString(592805519), StringDecoder.DecryptString(592805519)), FileMode.Create);
-            StreamWriter sw = new StreamWriter(fs);
+            using (FileStream fs = new FileStream(this.GetUniqueFileName(mboxFile + StringDecoder.DecryptString(592805519), StringDecoder.DecryptString(592805519)), FileMode.Create))
+            using (StreamWriter sw = new StreamWriter(fs))
+            {
             sw.Write(eml.Body);
             sw.Flush();
+            }
         }
         else
         {

@@ -147,6 +147,7 @@ namespace OlmConverter.Tests
                 Assert.Contains("sample/Sent Items/Re- Lunch on Friday" + extension, files);
                 Assert.Contains("sample/Calendar592792346/Design review592797707", files);
                 Assert.Contains("sample/Contacts592790629/Ada Lovelace592790642", files);
+                Assert.All(files, f => File.Open(destination + "592796563/" + f, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose());
             }
         }
 
@@ -162,6 +163,13 @@ namespace OlmConverter.Tests
             using (Ui ui = new Ui())
             using (ExportForm form = Open(Ui.Tree(sample), false, destination, type))
             {
+                if (type == "592797404")
+                {
+                    // A longer Inbox.mbox of an earlier export is replaced, not written over in part.
+                    Directory.CreateDirectory(destination + "592796563/sample");
+                    File.WriteAllText(destination + "592796563/sample/Inbox.mbox", string.Concat(Enumerable.Repeat("Subject: earlier export\n", 5000)));
+                }
+
                 Ui.Click(form, Convert);
                 Assert.Equal(new[] { Done }, ui.Shown);
                 string[] files = Output(destination);
@@ -170,6 +178,7 @@ namespace OlmConverter.Tests
                 string mbox = File.ReadAllText(destination + "592796563/" + files[0]);
                 Assert.Contains("Subject: Quarterly report", mbox);
                 Assert.Equal(type == "592797461", mbox.Contains("Subject: Kickoff agenda"));
+                Assert.DoesNotContain("earlier export", mbox);
             }
         }
     
