@@ -64,6 +64,8 @@ public sealed partial class MailExportForm : Form
     private char[] illegalCharacters = new char[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
 
     private SettingsDialog settingsDialog = new SettingsDialog();
+    // Held while the log file is written, by the conversion thread and by the buttons alike.
+    private readonly object logLock = new object();
     private System.ComponentModel.IContainer components = null;
 
     #endregion Fields
@@ -184,12 +186,16 @@ public sealed partial class MailExportForm : Form
     private void NetworkCheck(object sender, NetworkAvailabilityEventArgs e)
     {
         bool isOnline = e.IsAvailable;
+        // Only a suspended conversion is resumed, and only a running one is paused.
+        if (isOnline ? (this.thrd.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) == 0 : !this.thrd.IsAlive)
+            return;
         if (isOnline)
         {
             this.Invoke(new MethodInvoker(this.RunBtnClick));
             this.thrd.Resume();
             if (this.enableLog == true)
             {
+                lock (this.logLock)
                 using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                 {
                     writer.WriteLine(DateTime.Now.ToString() + " Network Available.");
@@ -202,6 +208,7 @@ public sealed partial class MailExportForm : Form
             this.thrd.Suspend();
             if (this.enableLog == true)
             {
+                lock (this.logLock)
                 using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                 {
                     writer.WriteLine(DateTime.Now.ToString() + " Network Unavailable.");
@@ -219,6 +226,7 @@ public sealed partial class MailExportForm : Form
     {
         if (this.enableLog == true)
         {
+            lock (this.logLock)
             using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
             {
                 writer.WriteLine(DateTime.Now.ToString() + " " + "Conversion Start");
@@ -263,6 +271,7 @@ public sealed partial class MailExportForm : Form
                         {
                             if (this.enableLog == true)
                             {
+                                lock (this.logLock)
                                 using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                                 {
                                     writer.WriteLine(DateTime.Now.ToString() + " " + "Conversion Start");
@@ -279,6 +288,7 @@ public sealed partial class MailExportForm : Form
 
                             if (this.enableLog == true)
                             {
+                                lock (this.logLock)
                                 using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                                 {
                                     writer.WriteLine(DateTime.Now.ToString() + " " + "Spliting PST completed successfully.");
@@ -289,6 +299,7 @@ public sealed partial class MailExportForm : Form
                         {
                             if (this.enableLog == true)
                             {
+                                lock (this.logLock)
                                 using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                                 {
                                     writer.WriteLine(DateTime.Now.ToString() + " >> " + splitException.Message);
@@ -335,6 +346,7 @@ public sealed partial class MailExportForm : Form
                                 {
                                     if (this.enableLog == true)
                                     {
+                                        lock (this.logLock)
                                         using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                                         {
                                             writer.WriteLine(DateTime.Now.ToString() + " " + "Conversion Start");
@@ -351,6 +363,7 @@ public sealed partial class MailExportForm : Form
 
                                     if (this.enableLog == true)
                                     {
+                                        lock (this.logLock)
                                         using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                                         {
                                             writer.WriteLine(DateTime.Now.ToString() + " " + "Spliting PST completed successfully.");
@@ -361,6 +374,7 @@ public sealed partial class MailExportForm : Form
                                 {
                                     if (this.enableLog == true)
                                     {
+                                        lock (this.logLock)
                                         using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                                         {
                                             writer.WriteLine(DateTime.Now.ToString() + " >> " + splitException.Message);
@@ -794,6 +808,7 @@ public sealed partial class MailExportForm : Form
 
         if (this.enableLog == true)
         {
+            lock (this.logLock)
             using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
             {
                 writer.WriteLine(DateTime.Now.ToString() + " Conversion Completed Successfully.");
@@ -913,6 +928,7 @@ public sealed partial class MailExportForm : Form
                 {
                     if (this.enableLog == true)
                     {
+                        lock (this.logLock)
                         using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                         {
                             writer.WriteLine(DateTime.Now.ToString() + StringDecoder.DecryptString(592791198) + mailMessage.Subject + StringDecoder.DecryptString(592791233) + count.ToString() + StringDecoder.DecryptString(592791270) + ex.Message);
@@ -1036,6 +1052,7 @@ public sealed partial class MailExportForm : Form
                 {
                     if (this.enableLog == true)
                     {
+                        lock (this.logLock)
                         using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                         {
                             writer.WriteLine(DateTime.Now.ToString() + StringDecoder.DecryptString(592791287) + actionContext.Context.FolderName + StringDecoder.DecryptString(592791299) + mailMessage.Subject + StringDecoder.DecryptString(592791233) + count.ToString() + StringDecoder.DecryptString(592791270) + ex.Message);
@@ -1174,6 +1191,7 @@ public sealed partial class MailExportForm : Form
                     {
                         if (this.enableLog == true)
                         {
+                            lock (this.logLock)
                             using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                             {
                                 writer.WriteLine(DateTime.Now.ToString() + StringDecoder.DecryptString(592791287) + subFoldername + StringDecoder.DecryptString(592791299) + mailMessage.Subject + StringDecoder.DecryptString(592791233) + count.ToString() + StringDecoder.DecryptString(592791270) + exceptionMessage.Message);
@@ -1339,6 +1357,7 @@ public sealed partial class MailExportForm : Form
                     {
                         if (this.enableLog == true)
                         {
+                            lock (this.logLock)
                             using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                             {
                                 writer.WriteLine(DateTime.Now.ToString() + StringDecoder.DecryptString(592791287) + subfolderName + StringDecoder.DecryptString(592791299) + mailMessage.Subject + StringDecoder.DecryptString(592791233) + count.ToString() + StringDecoder.DecryptString(592791270) + exceptionMessage.Message);
@@ -1470,6 +1489,7 @@ public sealed partial class MailExportForm : Form
                     {
                         if (this.enableLog == true)
                         {
+                            lock (this.logLock)
                             using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                             {
                                 writer.WriteLine(DateTime.Now.ToString() + StringDecoder.DecryptString(592791287) + subfolderName + StringDecoder.DecryptString(592791299) + mailMessage.Subject + StringDecoder.DecryptString(592791233) + count.ToString() + StringDecoder.DecryptString(592791270) + exceptionMessage.Message);
@@ -1623,6 +1643,7 @@ public sealed partial class MailExportForm : Form
                     {
                         if (this.enableLog == true)
                         {
+                            lock (this.logLock)
                             using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                             {
                                 writer.WriteLine(DateTime.Now.ToString() + StringDecoder.DecryptString(592791287) + subfolderName + StringDecoder.DecryptString(592791299) + mailMessage.Subject + StringDecoder.DecryptString(592791233) + count.ToString() + StringDecoder.DecryptString(592791270) + exceptionMessage.Message);
@@ -1900,6 +1921,7 @@ public sealed partial class MailExportForm : Form
                     {
                         if (this.enableLog == true)
                         {
+                            lock (this.logLock)
                             using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                             {
                                 writer.WriteLine(DateTime.Now.ToString() + StringDecoder.DecryptString(592791287) + subFoldername + StringDecoder.DecryptString(592791299) + message.Subject + StringDecoder.DecryptString(592791233) + count.ToString() + StringDecoder.DecryptString(592791270) + exceptionMessage.Message);
@@ -2012,6 +2034,7 @@ public sealed partial class MailExportForm : Form
                         {
                             if (this.enableLog == true)
                             {
+                                lock (this.logLock)
                                 using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                                 {
                                     writer.WriteLine(DateTime.Now.ToString() + StringDecoder.DecryptString(592791287) + subfolderName + StringDecoder.DecryptString(592791299) + message.Subject + StringDecoder.DecryptString(592791233) + count.ToString() + StringDecoder.DecryptString(592791270) + exceptionMessage.Message);
@@ -2105,6 +2128,7 @@ public sealed partial class MailExportForm : Form
                     {
                         if (this.enableLog == true)
                         {
+                            lock (this.logLock)
                             using (StreamWriter writer2 = new StreamWriter(this.logFilePath, true))
                             {
                                 writer2.WriteLine(DateTime.Now.ToString() + StringDecoder.DecryptString(592791287) + subfolderName + StringDecoder.DecryptString(592791299) + message.Subject + StringDecoder.DecryptString(592791233) + count.ToString() + StringDecoder.DecryptString(592791270) + exceptionMessage.Message);
@@ -2214,6 +2238,7 @@ public sealed partial class MailExportForm : Form
                                 {
                                     if (this.enableLog == true)
                                     {
+                                        lock (this.logLock)
                                         using (StreamWriter writer2 = new StreamWriter(this.logFilePath, true))
                                         {
                                             writer2.WriteLine(DateTime.Now.ToString() + StringDecoder.DecryptString(592791287) + subfolderName + StringDecoder.DecryptString(592791299) + message.Subject + StringDecoder.DecryptString(592791233) + count.ToString() + StringDecoder.DecryptString(592791270) + exceptionMessage.Message);
@@ -2454,6 +2479,7 @@ public sealed partial class MailExportForm : Form
                 {
                     if (this.enableLog == true)
                     {
+                        lock (this.logLock)
                         using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                         {
                             writer.WriteLine(DateTime.Now.ToString() + StringDecoder.DecryptString(592792463) + mapiContact.NameInfo.DisplayName + StringDecoder.DecryptString(592791233) + count.ToString() + StringDecoder.DecryptString(592791270) + excepMsg.Message);
@@ -2515,6 +2541,7 @@ public sealed partial class MailExportForm : Form
                     {
                         if (this.enableLog == true)
                         {
+                            lock (this.logLock)
                             using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                             {
                                 writer.WriteLine(DateTime.Now.ToString() + StringDecoder.DecryptString(592792499) + mailMessage.Subject + StringDecoder.DecryptString(592791233) + count.ToString() + StringDecoder.DecryptString(592791270) + excepMsg.Message);
@@ -2602,6 +2629,7 @@ public sealed partial class MailExportForm : Form
             this.thrd.Abort();
             if (this.enableLog == true)
             {
+                lock (this.logLock)
                 using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                 {
                     writer.WriteLine(DateTime.Now.ToString() + " Conversion Aborted.");
@@ -2620,6 +2648,7 @@ public sealed partial class MailExportForm : Form
         {
             if (this.enableLog == true)
             {
+                lock (this.logLock)
                 using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                 {
                     writer.WriteLine(DateTime.Now.ToString() + " Conversion Paused");
@@ -2631,8 +2660,11 @@ public sealed partial class MailExportForm : Form
         }
         else
         {
+            // Resumed before the log is written: the thread may have been paused holding the log.
+            this.thrd.Resume();
             if (this.enableLog == true)
             {
+                lock (this.logLock)
                 using (StreamWriter writer = new StreamWriter(this.logFilePath, true))
                 {
                     writer.WriteLine(DateTime.Now.ToString() + " Conversion Resumed");
@@ -2640,7 +2672,6 @@ public sealed partial class MailExportForm : Form
             }
 
             this.stopButton.Text = "Pause Conversion";
-            this.thrd.Resume();
         }
     }
 
@@ -2665,6 +2696,7 @@ public sealed partial class MailExportForm : Form
 
     protected override void Dispose(bool disposing)
     {
+        NetworkChange.NetworkAvailabilityChanged -= new NetworkAvailabilityChangedEventHandler(NetworkCheck);
         if (disposing && this.components != null)
         {
             this.components.Dispose();
