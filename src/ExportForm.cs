@@ -197,8 +197,9 @@ public sealed class ExportForm : Form
 
         // CreateDirectory also creates missing parent folders and does nothing if the folder
         // already exists. The folder is created before any dialog, so it exists even if the user
-        // later cancels.
-        Directory.CreateDirectory(dest_path_text.Text + StringDecoder.DecryptString(592796563));
+        // later cancels. The uploads may leave the destination empty: then no folder is made.
+        if (dest_path_text.Text != string.Empty)
+            Directory.CreateDirectory(dest_path_text.Text + StringDecoder.DecryptString(592796563));
         string dest_folder_path = dest_path_text.Text + StringDecoder.DecryptString(592796563);
         MailExportForm task = null;
         

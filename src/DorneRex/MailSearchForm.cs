@@ -516,8 +516,9 @@ namespace DorneRex
                     MessageBox.Show(this, StringResources.Txt_Err_SelMsg, StringResources.InfoMsg, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
                 }
-            }catch(Exception)
+            }catch(Exception exception)
             {
+                MessageBox.Show(this, exception.Message, StringResources.InfoMsg, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             this.saveButton.Enabled = true;
         }
