@@ -4,7 +4,9 @@ using Avalonia.Threading;
 using DorneRex.Models;
 using DorneRex.ViewModels;
 using DorneRex.Views;
+using OlmTestData;
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
@@ -110,6 +112,21 @@ public class SearchTests
 
         // Inbox itself is not ticked; both ends of the range are inclusive.
         Assert.Equal(new[] { "Kickoff agenda", "Re: Lunch on Friday" }, Found(search).OrderBy(s => s));
+    }
+
+    [AvaloniaFact]
+    public async Task Search_PassesOverWhatItCantRead()
+    {
+        string gone = OlmArchiveBuilder.Sample().Save(Path.Combine(OlmArchiveBuilder.NewTempFolder(), "gone.olm"));
+        var mail = await OpenAsync(gone);
+        var search = new SearchMailViewModel(mail.Nodes);
+        mail.Nodes[0].IsChecked = true;
+        File.Delete(gone);
+
+        await search.SearchCommandCommand.ExecuteAsync(null);
+        Assert.False(search.IsLoading);
+        Assert.True(search.IsCountVisible);
+        Assert.Equal("0 Messages Found.", search.ItemsCount);
     }
 
     [AvaloniaFact]

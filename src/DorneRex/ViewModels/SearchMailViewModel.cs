@@ -93,14 +93,22 @@ namespace DorneRex.ViewModels
                 FilteredMessages.Clear();
                 foreach (var data in Nodes)
                 {
-                    using FileStream stream = new FileStream(data.File, FileMode.Open, FileAccess.Read, FileShare.Read);
-                    using OlmStorage OLM = OlmStorage.FromStream(stream);
-
-                    foreach (var node in data.Nodes)
+                    try
                     {
-                        IsCountVisible = true;
-                        OlmFolder srcFolder = OLM.GetFolder(node.Name, false);
-                        await ProcessNodeAsync(OLM, srcFolder, node, cts.Token);
+                        using FileStream stream = new FileStream(data.File, FileMode.Open, FileAccess.Read, FileShare.Read);
+                        using OlmStorage OLM = OlmStorage.FromStream(stream);
+
+                        foreach (var node in data.Nodes)
+                        {
+                            IsCountVisible = true;
+                            OlmFolder srcFolder = OLM.GetFolder(node.Name, false);
+                            await ProcessNodeAsync(OLM, srcFolder, node, cts.Token);
+                        }
+                    }
+                    catch (Exception e) when (e is not OperationCanceledException)
+                    {
+                        // An archive that can't be opened (moved, deleted or damaged) is passed
+                        // over, and the others are still searched.
                     }
                 }
             }
@@ -108,8 +116,9 @@ namespace DorneRex.ViewModels
             {
             }
             // Runs after both normal completion and cancellation, so a stopped search still
-            // reports the matches found up to that point.
+            // reports the matches found up to that point, also when no archive could be opened.
             IsLoading = false;
+            IsCountVisible = true;
             ItemsCount = $"{FilteredMessages.Count} Messages Found.";
         }
 
