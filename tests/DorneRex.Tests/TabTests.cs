@@ -110,6 +110,14 @@ public class TabTests
         Assert.Contains("Bletchley Park", details);
         Assert.Contains("alan@example.org", details);
         Assert.Contains("555-0199", details);
+
+        // An archive with a damaged message lists its contacts; one moved away since it was opened lists none.
+        string gone = OlmArchiveBuilder.Sample().Save(Path.Combine(OlmArchiveBuilder.NewTempFolder(), "gone.olm"));
+        var main = await OpenInMailTabAsync(gone);
+        File.Delete(gone);
+        await main.MailView.PopulateTree(Damaged);
+        await main.PeopleView.LoadItemsCommand.ExecutionTask!;
+        Assert.Equal("Ada Lovelace", Assert.Single(main.PeopleView.Items).NameInfo.DisplayName);
     }
 
     [AvaloniaFact]

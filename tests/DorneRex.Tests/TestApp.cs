@@ -28,6 +28,23 @@ public static class TestApp
     /// <summary>An Inbox of 25 messages, 22 of them from Bob, dated one day apart.</summary>
     public static readonly string Big = BuildBig();
 
+    /// <summary>An Inbox whose first message's attachment is damaged in the zip, then one more message, and a contact.</summary>
+    public static readonly string Damaged = BuildDamaged();
+
+    private static string BuildDamaged()
+    {
+        string path = new OlmArchiveBuilder().Mail("Inbox", "Broken", "Bob Stone", "bob@example.org", "x", attachment: "x.txt")
+            .Mail("Inbox", "Team news", "Bob Stone", "bob@example.org", "News")
+            .Contact("Ada Lovelace", "Ada", "Lovelace", "ada@example.org", "Analytical Engines", "555-0100")
+            .Save(Path.Combine(OlmArchiveBuilder.NewTempFolder(), "damaged.olm"));
+        byte[] zip = File.ReadAllBytes(path);
+        // The attachment's compression method, in the zip's central directory, becomes one no reader knows.
+        int name = zip.AsSpan().LastIndexOf("__Attachments/x.txt"u8);
+        zip[zip.AsSpan(0, name).LastIndexOf("PK\u0001\u0002"u8) + 10] = 99;
+        File.WriteAllBytes(path, zip);
+        return path;
+    }
+
     private static string BuildBig()
     {
         var builder = new OlmArchiveBuilder();

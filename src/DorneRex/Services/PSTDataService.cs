@@ -1,5 +1,6 @@
 using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Olm;
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -42,13 +43,26 @@ public class PSTDataService : IPSTDataService
     private static void AddItems<T>(OlmStorage olm, OlmFolder folder, List<T> items) where T : class, IMapiMessageItem
     {
         var entryIds = folder.EnumerateMessages().Select(m => m.EntryId).ToList();
-        if (entryIds.Count > 0 && olm.ExtractMapiMessage(entryIds[0]).ToMapiMessageItem() is T)
+        if (entryIds.Count > 0 && Read(olm, entryIds[0]) is T)
         {
-            items.AddRange(entryIds.Select(id => olm.ExtractMapiMessage(id).ToMapiMessageItem()).OfType<T>());
+            items.AddRange(entryIds.Select(id => Read(olm, id)).OfType<T>());
         }
         foreach (var subFolder in folder.SubFolders)
         {
             AddItems(olm, subFolder, items);
+        }
+    }
+
+    /// <summary>The item, or null when the archive holds it damaged: such an item is passed over.</summary>
+    private static IMapiMessageItem? Read(OlmStorage olm, string entryId)
+    {
+        try
+        {
+            return olm.ExtractMapiMessage(entryId).ToMapiMessageItem();
+        }
+        catch (Exception)
+        {
+            return null;
         }
     }
 }

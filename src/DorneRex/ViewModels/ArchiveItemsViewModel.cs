@@ -3,6 +3,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using DorneRex.Models;
 using DorneRex.Services;
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -43,7 +44,15 @@ public abstract partial class ArchiveItemsViewModel<T> : ViewModelBase where T :
             var items = new List<T>();
             foreach (var file in _nodes.Select(n => n.File).Distinct().ToList())
             {
-                items.AddRange(await _pstDataService.GetItemsAsync<T>(file));
+                try
+                {
+                    items.AddRange(await _pstDataService.GetItemsAsync<T>(file));
+                }
+                catch (Exception)
+                {
+                    // An archive that can't be read any more (moved or deleted since it was opened)
+                    // adds nothing; the others still list.
+                }
             }
             Items.Clear();
             foreach (var item in items)
