@@ -127,6 +127,12 @@ public class SearchTests
         Assert.False(search.IsLoading);
         Assert.True(search.IsCountVisible);
         Assert.Equal("0 Messages Found.", search.ItemsCount);
+
+        // A message that can't be read, and one after it in the same folder.
+        await mail.PopulateTree(Damaged);
+        mail.Nodes[1].Nodes.Single(n => n.Name == "Inbox").IsChecked = true;
+        await search.SearchCommandCommand.ExecuteAsync(null);
+        Assert.Equal(new[] { "Team news" }, Found(search));
     }
 
     [AvaloniaFact]

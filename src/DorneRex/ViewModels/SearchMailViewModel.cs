@@ -137,7 +137,17 @@ namespace DorneRex.ViewModels
                         // Cancellation is checked once per message, so StopCommand takes effect
                         // before the next message is extracted, not in the middle of one.
                         token.ThrowIfCancellationRequested();
-                        MapiMessage mapiMessage = OLM.ExtractMapiMessage(messageInfo);
+                        MapiMessage mapiMessage;
+                        try
+                        {
+                            mapiMessage = OLM.ExtractMapiMessage(messageInfo);
+                        }
+                        catch (Exception)
+                        {
+                            // A message that can't be read is passed over; the rest of the folder
+                            // is still searched.
+                            continue;
+                        }
                         // Collection and property updates are marshalled to the UI thread because
                         // the search loop is not guaranteed to run on it.
                         await Dispatcher.UIThread.InvokeAsync(() =>
