@@ -57,6 +57,18 @@ public class MailTests
     }
 
     [AvaloniaFact]
+    public async Task PickingAFolder_OfAnArchiveMovedAway_ListsNothing()
+    {
+        string gone = OlmArchiveBuilder.Sample().Save(Path.Combine(OlmArchiveBuilder.NewTempFolder(), "gone.olm"));
+        var mail = await OpenAsync(gone);
+        File.Delete(gone);
+
+        mail.SelectedNode = mail.Nodes[0].Nodes.Single(n => n.Name == "Sent Items");
+        await mail.FilterMessagesCommand.ExecutionTask!;
+        Assert.Empty(mail.FilteredMessages);
+    }
+
+    [AvaloniaFact]
     public async Task RemoveArchive_TakesItOutOfTheTree()
     {
         var mail = await OpenAsync(Sample);

@@ -173,13 +173,13 @@ public partial class MailViewModel : ViewModelBase
     {
         if (SelectedNode is not null && !string.IsNullOrEmpty(SelectedNode.Name))
         {
-            // Load OLM storage
-            using var stream = new FileStream(SelectedNode.File, FileMode.Open, FileAccess.Read, FileShare.Read);
-            // FromStream runs on a worker thread to keep the UI responsive.
-            using var OLM = await Task.Run(() => OlmStorage.FromStream(stream));
-
             try
             {
+                // Load OLM storage; an archive moved away since it was opened lists nothing.
+                using var stream = new FileStream(SelectedNode.File, FileMode.Open, FileAccess.Read, FileShare.Read);
+                // FromStream runs on a worker thread to keep the UI responsive.
+                using var OLM = await Task.Run(() => OlmStorage.FromStream(stream));
+
                 // Get the folder from OLM
                 var folder = await GetFolder(SelectedNode.Name, OLM);
 
