@@ -98,20 +98,30 @@ public class SearchTests
     }
 
     [AvaloniaFact]
-    public async Task Search_DateRange_DecidesAlone_AndOnlyTickedFoldersCount()
+    public async Task Search_DateRange_AddsToTheOtherCriteria_AndOnlyTickedFoldersCount()
     {
         var mail = await OpenAsync(Sample);
         var search = new SearchMailViewModel(mail.Nodes);
         mail.Nodes[0].Nodes.Single(n => n.Name == "Inbox").Nodes.Single().IsChecked = true;
         mail.Nodes[0].Nodes.Single(n => n.Name == "Sent Items").IsChecked = true;
 
-        search.Subject = "no such subject";
-        search.StartDate = new DateTimeOffset(new DateTime(2024, 3, 6, 13, 0, 0));
-        search.EndDate = new DateTimeOffset(new DateTime(2024, 4, 1, 8, 0, 0));
+        search.From = "bob@";
+        search.StartDate = new DateTimeOffset(new DateTime(2024, 3, 1));
+        search.EndDate = new DateTimeOffset(new DateTime(2024, 4, 2));
         await search.SearchCommandCommand.ExecuteAsync(null);
+        // Inbox itself is not ticked, so Bob's message there is left out.
+        Assert.Equal(new[] { "Kickoff agenda" }, Found(search));
 
-        // Inbox itself is not ticked; both ends of the range are inclusive.
-        Assert.Equal(new[] { "Kickoff agenda", "Re: Lunch on Friday" }, Found(search).OrderBy(s => s));
+        // One date alone bounds that end only.
+        search.From = "";
+        search.EndDate = null;
+        search.StartDate = new DateTimeOffset(new DateTime(2024, 3, 20));
+        await search.SearchCommandCommand.ExecuteAsync(null);
+        Assert.Equal(new[] { "Budget draft", "Kickoff agenda" }, Found(search).OrderBy(s => s));
+        search.StartDate = null;
+        search.EndDate = new DateTimeOffset(new DateTime(2024, 3, 20));
+        await search.SearchCommandCommand.ExecuteAsync(null);
+        Assert.Equal(new[] { "Re: Lunch on Friday" }, Found(search));
     }
 
     [AvaloniaFact]

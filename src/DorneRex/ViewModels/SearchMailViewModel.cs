@@ -157,13 +157,15 @@ namespace DorneRex.ViewModels
                             ItemsCount = $" Searching in {node.Name} {count}/{node.Count}";
                         }, DispatcherPriority.Background);
 
-                        // When both dates are set, only the delivery-time range decides a match;
-                        // the text, attachment and read filters in IsMatches are not applied.
-                        if (StartDate != null && EndDate != null)
+                        // When a date is set, the delivery time must also fall in the range, on top
+                        // of the text, attachment and read filters in IsMatches; a date left empty
+                        // leaves that end open.
+                        if (StartDate != null || EndDate != null)
                         {
                             // Both ends are inclusive, so a message delivered exactly at StartDate
                             // or EndDate is kept.
-                            if (mapiMessage.DeliveryTime >= StartDate.Value && mapiMessage.DeliveryTime <= EndDate.Value)
+                            if ((StartDate == null || mapiMessage.DeliveryTime >= StartDate.Value)
+                                && (EndDate == null || mapiMessage.DeliveryTime <= EndDate.Value) && IsMatches(mapiMessage))
                             {
                                 await Dispatcher.UIThread.InvokeAsync(() =>
                                 {
