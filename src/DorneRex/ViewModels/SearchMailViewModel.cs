@@ -162,10 +162,10 @@ namespace DorneRex.ViewModels
                         // leaves that end open.
                         if (StartDate != null || EndDate != null)
                         {
-                            // Both ends are inclusive, so a message delivered exactly at StartDate
-                            // or EndDate is kept.
+                            // The dates picked are midnights: a message delivered exactly at StartDate
+                            // is kept, and so is one delivered at any time on the EndDate's day.
                             if ((StartDate == null || mapiMessage.DeliveryTime >= StartDate.Value)
-                                && (EndDate == null || mapiMessage.DeliveryTime <= EndDate.Value) && IsMatches(mapiMessage))
+                                && (EndDate == null || mapiMessage.DeliveryTime < EndDate.Value.AddDays(1)) && IsMatches(mapiMessage))
                             {
                                 await Dispatcher.UIThread.InvokeAsync(() =>
                                 {
