@@ -50,6 +50,7 @@ namespace OlmTestData
                 .Note("Ideas", "A faster search.");
         }
 
+        /// <summary>A message; to holds one address, or several separated by ';'.</summary>
         public OlmArchiveBuilder Mail(string folder, string subject, string fromName, string fromAddress, string body, bool read = false, DateTime? date = null, string attachment = null, string to = "me@example.org")
         {
             string dir = Account + "com.microsoft.__Messages/" + folder + "/";
@@ -57,7 +58,7 @@ namespace OlmTestData
                 .Append(Element("OPFMessageCopySubject", subject))
                 .Append(Element("OPFMessageCopyReceivedTime", (date ?? new DateTime(2024, 1, 1)).ToString("s", CultureInfo.InvariantCulture)))
                 .Append("<OPFMessageCopyFromAddresses>").Append(Address(fromName, fromAddress)).Append("</OPFMessageCopyFromAddresses>")
-                .Append("<OPFMessageCopyToAddresses>").Append(Address(to, to)).Append("</OPFMessageCopyToAddresses>")
+                .Append("<OPFMessageCopyToAddresses>").Append(string.Concat(Array.ConvertAll(to.Split(';'), a => Address(a, a)))).Append("</OPFMessageCopyToAddresses>")
                 .Append(Element("OPFMessageCopyBody", body))
                 .Append(Element("OPFMessageCopyHTMLBody", "<html><body><p>" + SecurityElement.Escape(body) + "</p></body></html>"))
                 .Append(Element("OPFMessageGetIsRead", read ? "1" : "0"));

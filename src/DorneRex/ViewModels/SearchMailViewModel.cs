@@ -345,9 +345,9 @@ namespace DorneRex.ViewModels
             if (!string.IsNullOrEmpty(To))
             {
                 var toEmails = To.Trim(';', ' ').Split(';');
-                // Only the first recipient is compared; a To value that matches a later recipient
-                // does not count.
-                var recipients = message.Recipients != null && message.Recipients.Count > 0 ? message.Recipients[0].EmailAddress : null;
+                // Every recipient is compared: their addresses are joined by ';', which no To value
+                // holds, so a value matches within one address.
+                var recipients = message.Recipients != null && message.Recipients.Count > 0 ? string.Join(";", message.Recipients.Select(r => r.EmailAddress)) : null;
                 if (!string.IsNullOrEmpty(recipients))
                 {
                     isMatch &= toEmails.Any(addr => recipients.Contains(addr, StringComparison.OrdinalIgnoreCase));
