@@ -95,6 +95,7 @@ public class SearchTests
         Assert.Equal(new[] { "Kickoff agenda", "Lunch on Friday" }, await Run(() => search.IsUnreadChecked = true));
         Assert.Equal(new[] { "Budget draft", "Quarterly report" }, await Run(() => { search.IsReadChecked = true; search.From = "bob@example.org;erin@"; }));
         Assert.Empty(await Run(() => search.To = "nobody@"));
+        Assert.Equal(new[] { "Kickoff agenda", "Lunch on Friday", "Quarterly report" }, await Run(() => search.From = "carol@; bob@"));
 
         // To matches any recipient of a message, not only the first.
         string team = new OlmArchiveBuilder().Mail("Inbox", "Team news", "Bob Stone", "bob@example.org", "News", to: "ann@example.org;carol@example.org")

@@ -244,10 +244,10 @@ namespace DorneRex.ViewModels
         {
             // Mirrors the parsing in IsMatches, so both treat From, To and HasWords the same way.
             var fromEmails = !string.IsNullOrEmpty(From)
-                ? From.Trim(';', ' ').Split(';')
+                ? From.Trim(';', ' ').Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
                 : Array.Empty<string>();
             var toEmails = !string.IsNullOrEmpty(To)
-                ? To.Trim(';', ' ').Split(';')
+                ? To.Trim(';', ' ').Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
                 : Array.Empty<string>();
             var hasWordsTerms = !string.IsNullOrEmpty(HasWords)
                 ? HasWords.Trim(',', ' ', ';').Split(',')
@@ -328,9 +328,8 @@ namespace DorneRex.ViewModels
 
             if (!string.IsNullOrEmpty(From))
             {
-                // Only the outer ';' and spaces are trimmed, so "a; b" gives " b" with a leading
-                // space, which then has to appear in the sender as typed.
-                var fromEmails = From.Trim(';', ' ').Split(';');
+                // Each address is trimmed and empty ones are dropped, so "a; b" gives "a" and "b".
+                var fromEmails = From.Trim(';', ' ').Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
                 var sender = message.SentRepresentingSmtpAddress;
                 if (!string.IsNullOrEmpty(sender))
                 {
@@ -344,7 +343,7 @@ namespace DorneRex.ViewModels
 
             if (!string.IsNullOrEmpty(To))
             {
-                var toEmails = To.Trim(';', ' ').Split(';');
+                var toEmails = To.Trim(';', ' ').Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
                 // Every recipient is compared: their addresses are joined by ';', which no To value
                 // holds, so a value matches within one address.
                 var recipients = message.Recipients != null && message.Recipients.Count > 0 ? string.Join(";", message.Recipients.Select(r => r.EmailAddress)) : null;
