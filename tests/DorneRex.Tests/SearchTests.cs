@@ -159,6 +159,8 @@ public class SearchTests
         var mail = await OpenAsync(Big);
         var search = new SearchMailViewModel(mail.Nodes);
         mail.Nodes[0].IsChecked = true;
+        // Before any search, Stop does nothing.
+        search.StopCommandCommand.Execute(null);
 
         var running = search.SearchCommandCommand.ExecuteAsync(null);
         Assert.True(search.IsLoading);

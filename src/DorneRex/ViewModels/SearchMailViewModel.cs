@@ -229,8 +229,8 @@ namespace DorneRex.ViewModels
         public void StopCommand()
         {
             // cts is only assigned when a search starts, so before the first search there is no
-            // source to cancel.
-            cts.Cancel();
+            // source to cancel and Stop does nothing.
+            cts?.Cancel();
         }
 
         /// <summary>
