@@ -16,10 +16,10 @@ public partial class CalendarMonthView : UserControl
     public CalendarMonthView()
     {
         InitializeComponent();
-        AttachedToVisualTree += async (sender, e) =>
+        DataContextChanged += async (sender, e) =>
         {
-            // The drawer only follows the view model's open and close events if the DataContext is
-            // already a MonthViewModel when the view is attached.
+            // The drawer follows the open and close events of the MonthViewModel set as DataContext,
+            // subscribed once when it is set, not again on each attach (a tab switch).
             if (this.DataContext is MonthViewModel _calendar)
             {
                 _calendar.OffcanvasOpened += async (sender, e) => await OpenDrawer();
