@@ -244,10 +244,10 @@ namespace DorneRex.ViewModels
         {
             // Mirrors the parsing in IsMatches, so both treat From, To and HasWords the same way.
             var fromEmails = !string.IsNullOrEmpty(From)
-                ? From.Trim(';', ' ').Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+                ? From.Trim(';', ' ').Split(';', StringSplitOptions.TrimEntries)
                 : Array.Empty<string>();
             var toEmails = !string.IsNullOrEmpty(To)
-                ? To.Trim(';', ' ').Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+                ? To.Trim(';', ' ').Split(';', StringSplitOptions.TrimEntries)
                 : Array.Empty<string>();
             var hasWordsTerms = !string.IsNullOrEmpty(HasWords)
                 ? HasWords.Trim(',', ' ', ';').Split(',')
@@ -328,8 +328,8 @@ namespace DorneRex.ViewModels
 
             if (!string.IsNullOrEmpty(From))
             {
-                // Each address is trimmed and empty ones are dropped, so "a; b" gives "a" and "b".
-                var fromEmails = From.Trim(';', ' ').Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+                // Each address is trimmed, so "a; b" gives "a" and "b".
+                var fromEmails = From.Trim(';', ' ').Split(';', StringSplitOptions.TrimEntries);
                 var sender = message.SentRepresentingSmtpAddress;
                 if (!string.IsNullOrEmpty(sender))
                 {
@@ -343,10 +343,10 @@ namespace DorneRex.ViewModels
 
             if (!string.IsNullOrEmpty(To))
             {
-                var toEmails = To.Trim(';', ' ').Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
-                // Every recipient is compared: their addresses are joined by ';', which no To value
-                // holds, so a value matches within one address.
-                var recipients = message.Recipients != null && message.Recipients.Count > 0 ? string.Join(";", message.Recipients.Select(r => r.EmailAddress)) : null;
+                var toEmails = To.Trim(';', ' ').Split(';', StringSplitOptions.TrimEntries);
+                // Every To recipient is compared: their addresses are joined by ';', which no To
+                // value holds, so a value matches within one address.
+                var recipients = message.Recipients != null && message.Recipients.Count > 0 ? string.Join(";", message.Recipients.Where(r => r.RecipientType == MapiRecipientType.MAPI_TO).Select(r => r.EmailAddress)) : null;
                 if (!string.IsNullOrEmpty(recipients))
                 {
                     isMatch &= toEmails.Any(addr => recipients.Contains(addr, StringComparison.OrdinalIgnoreCase));
