@@ -2624,7 +2624,7 @@ public sealed partial class MailExportForm : Form
     {
         if (this.thrd != null && (this.thrd.ThreadState & ~(System.Threading.ThreadState.WaitSleepJoin | System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) == System.Threading.ThreadState.Running)
         {
-            // A paused conversion is resumed first: a suspended thread can't be aborted.
+            // A paused conversion is resumed first, so that the abort reaches it.
             if ((this.thrd.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) != 0)
                 this.thrd.Resume();
             this.thrd.Abort();
