@@ -1,5 +1,7 @@
+using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Olm;
 using DorneRex.Models;
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -9,6 +11,19 @@ namespace DorneRex.Helpers;
 
 public static class PSTHelper
 {
+    /// <summary>The message, or null when it can't be read: such a message is passed over.</summary>
+    public static MapiMessage? ExtractMessage(OlmStorage olm, string entryId)
+    {
+        try
+        {
+            return olm.ExtractMapiMessage(entryId);
+        }
+        catch (Exception)
+        {
+            return null;
+        }
+    }
+
     /// <summary>
     /// One root node for the archive file, with its folders below it as in the archive. Every
     /// node keeps the archive's path and the folder's name and message count.

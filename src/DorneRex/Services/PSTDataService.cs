@@ -1,6 +1,6 @@
 using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Olm;
-using System;
+using DorneRex.Helpers;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -43,26 +43,13 @@ public class PSTDataService : IPSTDataService
     private static void AddItems<T>(OlmStorage olm, OlmFolder folder, List<T> items) where T : class, IMapiMessageItem
     {
         var entryIds = folder.EnumerateMessages().Select(m => m.EntryId).ToList();
-        if (entryIds.Count > 0 && Read(olm, entryIds[0]) is T)
+        if (entryIds.Count > 0 && PSTHelper.ExtractMessage(olm, entryIds[0])?.ToMapiMessageItem() is T)
         {
-            items.AddRange(entryIds.Select(id => Read(olm, id)).OfType<T>());
+            items.AddRange(entryIds.Select(id => PSTHelper.ExtractMessage(olm, id)?.ToMapiMessageItem()).OfType<T>());
         }
         foreach (var subFolder in folder.SubFolders)
         {
             AddItems(olm, subFolder, items);
-        }
-    }
-
-    /// <summary>The item, or null when the archive holds it damaged: such an item is passed over.</summary>
-    private static IMapiMessageItem? Read(OlmStorage olm, string entryId)
-    {
-        try
-        {
-            return olm.ExtractMapiMessage(entryId).ToMapiMessageItem();
-        }
-        catch (Exception)
-        {
-            return null;
         }
     }
 }

@@ -199,7 +199,7 @@ public partial class MailViewModel : ViewModelBase
                                 // be the 21st match stays unconsumed and is scanned first on the
                                 // next call.
                                 if (count >= 20) break;
-                                var mapiMessage = await Task.Run(() => ExtractMessage(OLM, message.EntryId));
+                                var mapiMessage = await Task.Run(() => PSTHelper.ExtractMessage(OLM, message.EntryId));
                                 if (mapiMessage is not null && FilterQuery(mapiMessage))
                                 {
                                     // Update UI with filtered messages
@@ -226,7 +226,7 @@ public partial class MailViewModel : ViewModelBase
                             var messageHeaders = await Task.Run(() => folder.EnumerateMessages().Skip(LoadIndex).Take(loadCount).ToList());
                             foreach (var message in messageHeaders)
                             {
-                                var mapiMessage = await Task.Run(() => ExtractMessage(OLM, message.EntryId));
+                                var mapiMessage = await Task.Run(() => PSTHelper.ExtractMessage(OLM, message.EntryId));
                                 if (mapiMessage is null) continue;
                                 // Update UI with loaded messages
                                 await Dispatcher.UIThread.InvokeAsync(async () =>
@@ -357,19 +357,6 @@ public partial class MailViewModel : ViewModelBase
         }
 
         return true;
-    }
-
-    /// <summary>The message, or null when it can't be read: such a message is passed over.</summary>
-    private static MapiMessage? ExtractMessage(OlmStorage OLM, string entryId)
-    {
-        try
-        {
-            return OLM.ExtractMapiMessage(entryId);
-        }
-        catch (Exception)
-        {
-            return null;
-        }
     }
 
     /// <summary>

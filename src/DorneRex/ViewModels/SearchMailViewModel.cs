@@ -5,6 +5,7 @@ using Aspose.Email.Storage.Olm;
 using Aspose.Email.Tools.Search;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using DorneRex.Helpers;
 using DorneRex.Models;
 using System;
 using System.Collections.ObjectModel;
@@ -137,17 +138,10 @@ namespace DorneRex.ViewModels
                         // Cancellation is checked once per message, so StopCommand takes effect
                         // before the next message is extracted, not in the middle of one.
                         token.ThrowIfCancellationRequested();
-                        MapiMessage mapiMessage;
-                        try
-                        {
-                            mapiMessage = OLM.ExtractMapiMessage(messageInfo);
-                        }
-                        catch (Exception)
-                        {
-                            // A message that can't be read is passed over; the rest of the folder
-                            // is still searched.
-                            continue;
-                        }
+                        // A message that can't be read is passed over; the rest of the folder is
+                        // still searched.
+                        MapiMessage? mapiMessage = PSTHelper.ExtractMessage(OLM, messageInfo.EntryId);
+                        if (mapiMessage is null) continue;
                         // Collection and property updates are marshalled to the UI thread because
                         // the search loop is not guaranteed to run on it.
                         await Dispatcher.UIThread.InvokeAsync(() =>
