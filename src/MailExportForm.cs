@@ -205,7 +205,6 @@ public sealed partial class MailExportForm : Form
         else
         {
             this.Invoke(new MethodInvoker(this.PauseBtnClick));
-            this.thrd.Suspend();
             if (this.enableLog == true)
             {
                 lock (this.logLock)
@@ -214,6 +213,9 @@ public sealed partial class MailExportForm : Form
                     writer.WriteLine(DateTime.Now.ToString() + " Network Unavailable.");
                 }
             }
+            // Paused after the log is written, as the Pause button does, so that the thread is not
+            // paused while it holds the log.
+            this.thrd.Suspend();
 
             MessageBox.Show("Network Unavailable !!! Converison will continue when Network is available.", "Network", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
