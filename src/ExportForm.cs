@@ -108,8 +108,7 @@ public sealed class ExportForm : Form
     /// </summary>
     private void folder_browse_btn_Click(object sender, EventArgs e)
     {
-        bool flag = this.folderBrowserDialog1.ShowDialog() == DialogResult.OK;
-        if (flag)
+        if (this.folderBrowserDialog1.ShowDialog() == DialogResult.OK)
         {
             this.dest_path_text.Text = this.folderBrowserDialog1.SelectedPath;
         }
@@ -127,8 +126,7 @@ public sealed class ExportForm : Form
         // this one.
         this.checked1 = false;
         this.check_node(this.treeView_SourceOlmOl.Nodes[0]);
-        bool flag = !this.checked1;
-        if (flag)
+        if (!this.checked1)
         {
             MessageBox.Show(StringDecoder.DecryptString(592796335), StringDecoder.DecryptString(592802911), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
@@ -136,16 +134,14 @@ public sealed class ExportForm : Form
         {
             // A destination folder is required except for the rbDotPad and rbDashPad paths. Those
             // take their targets from their own follow-up dialogs.
-            bool flag3 = (this.dest_path_text.Text == string.Empty || dest_path_text.Text == null) && (!this.rbDotPad.Checked && !this.rbDashPad.Checked);
-            if (flag3)
+            if ((this.dest_path_text.Text == string.Empty || dest_path_text.Text == null) && (!this.rbDotPad.Checked && !this.rbDashPad.Checked))
             {
                 MessageBox.Show(StringDecoder.DecryptString(592796430), StringDecoder.DecryptString(592802911), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
             {
                 // An attachment folder is only required when saving attachments is turned on.
-                bool flag4 = (this.attachments_path_text.Text == string.Empty || attachments_path_text.Text == null) && this.check_attach.Checked;
-                if (flag4)
+                if ((this.attachments_path_text.Text == string.Empty || attachments_path_text.Text == null) && this.check_attach.Checked)
                 {
                     MessageBox.Show(StringDecoder.DecryptString(592796485), StringDecoder.DecryptString(592802911), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
@@ -203,14 +199,10 @@ public sealed class ExportForm : Form
         string dest_folder_path = dest_path_text.Text + StringDecoder.DecryptString(592796563);
         MailExportForm task = null;
         
-        bool flag = this.folder_with_mails.Checked;
-        
-
-        if (flag)
+        if (this.folder_with_mails.Checked)
         {
             ImageSettingsDialog ca_pro_wizard_all_mbox = new ImageSettingsDialog(GetKeepFolderStructure());
-            bool flag2 = ca_pro_wizard_all_mbox.ShowDialog(this) == DialogResult.OK;
-            if (flag2)
+            if (ca_pro_wizard_all_mbox.ShowDialog(this) == DialogResult.OK)
             {
                 task = new MailExportForm(this.treeView_SourceOlmOl, dest_folder_path, StringDecoder.DecryptString(592796590), ca_pro_wizard_all_mbox.Apply_filters(), ca_pro_wizard_all_mbox.Split_PST_Size(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, ca_pro_wizard_all_mbox.need_primary_email(), check_attach.Checked, attachments_path_text.Text, ca_pro_wizard_all_mbox.getAttachOption(), GetKeepFolderStructure());
             }
@@ -219,23 +211,18 @@ public sealed class ExportForm : Form
         {
             // The option buttons are tested in a fixed order and the first checked one decides the
             // job. Any selection not tested here, such as rbTilda, reaches the final else branch.
-            bool user_checked = rbDotPad.Checked;
-            if (user_checked)
+            if (rbDotPad.Checked)
             {
                 SourceSelectionDialog form_source = new SourceSelectionDialog();
-                bool source_flag = form_source.ShowDialog(this) == DialogResult.OK;
-                if (source_flag)
+                if (form_source.ShowDialog(this) == DialogResult.OK)
                 {
                     TreeSelectionDialog form_mbox = new TreeSelectionDialog();
-                    bool user_check_flag = form_mbox.ShowDialog(this) == DialogResult.OK;
-                    if (user_check_flag)
+                    if (form_mbox.ShowDialog(this) == DialogResult.OK)
                     {
                         task = new MailExportForm(form_mbox.GetMailboxesTreeView(), this.treeView_SourceOlmOl, StringDecoder.DecryptString(592796596), form_source.Apply_filters(), form_source.Split_PST_Size(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, check_attach.Checked, attachments_path_text.Text, form_source.need_primary_email(), form_source.getAttachOption(), folder_type, GetKeepFolderStructure());
                         // This path shows its job dialog itself, so that it can report success or
                         // failure. No message appears when the job asks for settings instead.
-                        bool flag_convert = task.ShowDialog() == DialogResult.OK;
-                        
-                        if (flag_convert)
+                        if (task.ShowDialog() == DialogResult.OK)
                         {
                             if (!task.SettingsRequested)
                             {
@@ -254,22 +241,17 @@ public sealed class ExportForm : Form
             }
             else
             {
-                bool pst_checked = rbDashPad.Checked;
-                if (pst_checked)
+                if (rbDashPad.Checked)
                 {
                     SourceSelectionDialog introForm = new SourceSelectionDialog();
                     introForm.Text = StringDecoder.DecryptString(592794693);
-                    bool syncState = introForm.ShowDialog(this) == DialogResult.OK;
-                    if (syncState)
+                    if (introForm.ShowDialog(this) == DialogResult.OK)
                     {
                         FileListDialog formuser = new FileListDialog();
-                        bool local = formuser.ShowDialog(this) == DialogResult.OK;
-                        if (local)
+                        if (formuser.ShowDialog(this) == DialogResult.OK)
                         {
                             task = new MailExportForm(formuser.getTree(), treeView_SourceOlmOl, StringDecoder.DecryptString(592795681), introForm.Apply_filters(), introForm.Split_PST_Size(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, check_attach.Checked, attachments_path_text.Text, introForm.need_primary_email(), introForm.getAttachOption(), folder_type, GetKeepFolderStructure());
-                            bool flag_convert = task.ShowDialog() == DialogResult.OK;
-
-                            if (flag_convert)
+                            if (task.ShowDialog() == DialogResult.OK)
                             {
                                 if (!task.SettingsRequested)
                                 {
@@ -288,8 +270,7 @@ public sealed class ExportForm : Form
                 }
                 else
                 {
-                    bool theme = rbUnderscore.Checked;
-                    if (theme)
+                    if (rbUnderscore.Checked)
                     {
                         // The direct paths pass the combo box text as the naming pattern, so a
                         // value typed by the user is used as well as a listed item.
@@ -297,64 +278,55 @@ public sealed class ExportForm : Form
                     }
                     else
                     {
-                        bool checked2 = rbColon.Checked;
-                        if (checked2)
+                        if (rbColon.Checked)
                         {
                             task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795783), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
                         }
                         else
                         {
-                            bool theme2 = folder_without_mails.Checked;
-                            if (theme2)
+                            if (folder_without_mails.Checked)
                             {
                                 task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795787), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
                             }
                             else
                             {
-                                bool checked3 = rbQuotes.Checked;
-                                if (checked3)
+                                if (rbQuotes.Checked)
                                 {
                                     task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795793), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
                                 }
                                 else
                                 {
-                                    bool state = rbMonth.Checked;
-                                    if (state)
+                                    if (rbMonth.Checked)
                                     {
                                         task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795815), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
                                     }
                                     else
                                     {
-                                        bool checked4 = rbDefault.Checked;
-                                        if (checked4)
+                                        if (rbDefault.Checked)
                                         {
                                             task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795818), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
                                         }
                                         else
                                         {
-                                            bool checked5 = rbYear.Checked;
-                                            if (checked5)
+                                            if (rbYear.Checked)
                                             {
                                                 task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795824), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
                                             }
                                             else
                                             {
-                                                bool checked6 = rbDash.Checked;
-                                                if (checked6)
+                                                if (rbDash.Checked)
                                                 {
                                                     task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795847), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
                                                 }
                                                 else
                                                 {
-                                                    bool checked7 = rbPlus.Checked;
-                                                    if (checked7)
+                                                    if (rbPlus.Checked)
                                                     {
                                                         task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795851), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
                                                     }
                                                     else
                                                     {
-                                                        bool checked8 = rbSubject.Checked;
-                                                        if (checked8)
+                                                        if (rbSubject.Checked)
                                                         {
                                                             task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795857), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
                                                         }
@@ -377,14 +349,9 @@ public sealed class ExportForm : Form
         // The two batch paths (rbDotPad, rbDashPad) already showed their job dialog inside their
         // own branch, so they are excluded here to keep it from opening a second time. A null task
         // means a dialog along the chosen path was cancelled, and nothing is shown.
-        bool flag7 = task != null && (!this.rbDashPad.Checked && !this.rbDotPad.Checked);
-        if (flag7)
+        if (task != null && (!this.rbDashPad.Checked && !this.rbDotPad.Checked))
         {
-            DialogResult dialogResult = task.ShowDialog(this);
-            
-            bool flag8 = dialogResult == DialogResult.OK;
-            
-            if (flag8)
+            if (task.ShowDialog(this) == DialogResult.OK)
             {
                 MessageBox.Show(StringDecoder.DecryptString(592795885), StringDecoder.DecryptString(592802911), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
@@ -398,15 +365,13 @@ public sealed class ExportForm : Form
     /// </summary>
     private void check_node(TreeNode t)
     {
-        bool @checked = t.Checked;
-        if (@checked)
+        if (t.Checked)
         {
             this.checked1 = true;
         }
         else
         {
-            bool flag = t.Nodes.Count > 0;
-            if (flag)
+            if (t.Nodes.Count > 0)
             {
                 foreach (TreeNode t2 in t.Nodes)
                 {
@@ -469,8 +434,7 @@ public sealed class ExportForm : Form
     {
         // rbDelete is the default choice. While it is selected, the whole tree is checked and
         // locked. Switching away clears and unlocks it, so the user has to pick folders.
-        bool flag = (this.rbDelete.Checked);
-        if (flag)
+        if (this.rbDelete.Checked)
         {
             this.treeView_SourceOlmOl.Nodes[0].Checked = true;
             this.treeView_SourceOlmOl.Enabled = false;
@@ -488,8 +452,7 @@ public sealed class ExportForm : Form
     /// </summary>
     private void rbDelete_CheckedChanged(object sender, EventArgs e)
     {
-        bool checked1 = rbDelete.Checked;
-        if (checked1)
+        if (rbDelete.Checked)
         {
             this.treeView_SourceOlmOl.Nodes[0].Checked = true;
             this.treeView_SourceOlmOl.Enabled = false;
@@ -523,8 +486,7 @@ public sealed class ExportForm : Form
 
     private void Attachments_dest_path_btn_Click(object sender, EventArgs e)
     {
-        bool flag = folderBrowserDialog1.ShowDialog() == DialogResult.OK;
-        if (flag)
+        if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
         {
             attachments_path_text.Text = folderBrowserDialog1.SelectedPath;
         }
@@ -532,8 +494,7 @@ public sealed class ExportForm : Form
     }
     protected override void Dispose(bool disposing)
     {
-        bool flag = disposing && this.components != null;
-        if (flag)
+        if (disposing && this.components != null)
         {
             this.components.Dispose();
         }
