@@ -11,7 +11,7 @@ public sealed class ExportForm : Form
 {
     private TLLInterface myLic = new TLLInterface(IconLibrary.GetPublicKey(), StringDecoder.DecryptString(592802116));
 
-    private bool checked1 = false;
+    private bool hasCheckedNode = false;
     private bool checked_pro;
     private bool checked_ent;
 
@@ -122,11 +122,11 @@ public sealed class ExportForm : Form
 
     private void convert_btn_Click(object sender, EventArgs e)
     {
-        // checked1 is reset before the scan so that a result from an earlier click cannot satisfy
+        // hasCheckedNode is reset before the scan so that a result from an earlier click cannot satisfy
         // this one.
-        this.checked1 = false;
+        this.hasCheckedNode = false;
         this.check_node(this.treeView_SourceOlmOl.Nodes[0]);
-        if (!this.checked1)
+        if (!this.hasCheckedNode)
         {
             MessageBox.Show(StringDecoder.DecryptString(592796335), StringDecoder.DecryptString(592802911), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
@@ -360,14 +360,14 @@ public sealed class ExportForm : Form
     }
 
     /// <summary>
-    /// Sets checked1 when any node in the subtree is checked. It stops descending at the first
+    /// Sets hasCheckedNode when any node in the subtree is checked. It stops descending at the first
     /// checked node, since that is enough to allow the export.
     /// </summary>
     private void check_node(TreeNode t)
     {
         if (t.Checked)
         {
-            this.checked1 = true;
+            this.hasCheckedNode = true;
         }
         else
         {
