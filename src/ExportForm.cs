@@ -201,10 +201,10 @@ public sealed class ExportForm : Form
         
         if (this.folder_with_mails.Checked)
         {
-            ImageSettingsDialog ca_pro_wizard_all_mbox = new ImageSettingsDialog(GetKeepFolderStructure());
-            if (ca_pro_wizard_all_mbox.ShowDialog(this) == DialogResult.OK)
+            ImageSettingsDialog pstOptions = new ImageSettingsDialog(GetKeepFolderStructure());
+            if (pstOptions.ShowDialog(this) == DialogResult.OK)
             {
-                task = new MailExportForm(this.treeView_SourceOlmOl, dest_folder_path, StringDecoder.DecryptString(592796590), ca_pro_wizard_all_mbox.Apply_filters(), ca_pro_wizard_all_mbox.Split_PST_Size(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, ca_pro_wizard_all_mbox.need_primary_email(), check_attach.Checked, attachments_path_text.Text, ca_pro_wizard_all_mbox.getAttachOption(), GetKeepFolderStructure());
+                task = new MailExportForm(this.treeView_SourceOlmOl, dest_folder_path, StringDecoder.DecryptString(592796590), pstOptions.SplitSize(), pstOptions.SplitUnit(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, pstOptions.OnePst(), check_attach.Checked, attachments_path_text.Text, pstOptions.SplitPst(), GetKeepFolderStructure());
             }
         }
         else
@@ -213,13 +213,13 @@ public sealed class ExportForm : Form
             // job. Any selection not tested here, such as rbTilda, reaches the final else branch.
             if (rbDotPad.Checked)
             {
-                SourceSelectionDialog form_source = new SourceSelectionDialog();
-                if (form_source.ShowDialog(this) == DialogResult.OK)
+                SourceSelectionDialog uploadOptions = new SourceSelectionDialog();
+                if (uploadOptions.ShowDialog(this) == DialogResult.OK)
                 {
-                    TreeSelectionDialog form_mbox = new TreeSelectionDialog();
-                    if (form_mbox.ShowDialog(this) == DialogResult.OK)
+                    TreeSelectionDialog logOnDialog = new TreeSelectionDialog();
+                    if (logOnDialog.ShowDialog(this) == DialogResult.OK)
                     {
-                        task = new MailExportForm(form_mbox.GetMailboxesTreeView(), this.treeView_SourceOlmOl, StringDecoder.DecryptString(592796596), form_source.Apply_filters(), form_source.Split_PST_Size(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, check_attach.Checked, attachments_path_text.Text, form_source.need_primary_email(), form_source.getAttachOption(), folder_type, GetKeepFolderStructure());
+                        task = new MailExportForm(logOnDialog.GetClient(), this.treeView_SourceOlmOl, StringDecoder.DecryptString(592796596), uploadOptions.IntoOwnFolders(), uploadOptions.NewFolder(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, check_attach.Checked, attachments_path_text.Text, uploadOptions.ContactsOnly(), uploadOptions.CalendarsOnly(), folder_type, GetKeepFolderStructure());
                         // This path shows its job dialog itself, so that it can report success or
                         // failure. No message appears when the job asks for settings instead.
                         if (task.ShowDialog() == DialogResult.OK)
@@ -243,14 +243,14 @@ public sealed class ExportForm : Form
             {
                 if (rbDashPad.Checked)
                 {
-                    SourceSelectionDialog introForm = new SourceSelectionDialog();
-                    introForm.Text = StringDecoder.DecryptString(592794693);
-                    if (introForm.ShowDialog(this) == DialogResult.OK)
+                    SourceSelectionDialog uploadOptions = new SourceSelectionDialog();
+                    uploadOptions.Text = StringDecoder.DecryptString(592794693);
+                    if (uploadOptions.ShowDialog(this) == DialogResult.OK)
                     {
-                        FileListDialog formuser = new FileListDialog();
-                        if (formuser.ShowDialog(this) == DialogResult.OK)
+                        FileListDialog logOnDialog = new FileListDialog();
+                        if (logOnDialog.ShowDialog(this) == DialogResult.OK)
                         {
-                            task = new MailExportForm(formuser.getTree(), treeView_SourceOlmOl, StringDecoder.DecryptString(592795681), introForm.Apply_filters(), introForm.Split_PST_Size(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, check_attach.Checked, attachments_path_text.Text, introForm.need_primary_email(), introForm.getAttachOption(), folder_type, GetKeepFolderStructure());
+                            task = new MailExportForm(logOnDialog.GetClient(), treeView_SourceOlmOl, StringDecoder.DecryptString(592795681), uploadOptions.IntoOwnFolders(), uploadOptions.NewFolder(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, check_attach.Checked, attachments_path_text.Text, uploadOptions.ContactsOnly(), uploadOptions.CalendarsOnly(), folder_type, GetKeepFolderStructure());
                             if (task.ShowDialog() == DialogResult.OK)
                             {
                                 if (!task.SettingsRequested)

@@ -24,26 +24,26 @@ public sealed class ImageSettingsDialog : Form
         this.trialLabel.Visible = isTrial;
     }
 
-    /// <summary>The size of a part, in the unit of Split_PST_Size.</summary>
-    public decimal Apply_filters()
+    /// <summary>The size of a part, in the unit of SplitUnit.</summary>
+    public decimal SplitSize()
     {
         return this.splitSizeUpDown.Value;
     }
 
     /// <summary>The unit of a part: the text that MailExportForm reads as megabytes, or "GB".</summary>
-    public string Split_PST_Size()
+    public string SplitUnit()
     {
         return this.splitUnitComboBox.SelectedIndex == 0 ? StringDecoder.DecryptString(592803077) : "GB";
     }
 
     /// <summary>True for one PST holding every OLM file, false for one PST per file.</summary>
-    public bool need_primary_email()
+    public bool OnePst()
     {
         return this.onePstCheckBox.Checked;
     }
 
     /// <summary>True when the PST is split into parts after it is written.</summary>
-    public bool getAttachOption()
+    public bool SplitPst()
     {
         return this.splitCheckBox.Checked;
     }

@@ -24,25 +24,25 @@ public sealed class SourceSelectionDialog : Form
     }
 
     /// <summary>True to upload into the mailbox's own folders, false to upload under its Inbox.</summary>
-    public bool Apply_filters()
+    public bool IntoOwnFolders()
     {
         return this.rootRadioButton.Checked;
     }
 
     /// <summary>The new folder that holds the upload; empty for none.</summary>
-    public string Split_PST_Size()
+    public string NewFolder()
     {
         return this.folderTextBox.Text;
     }
 
     /// <summary>True to upload the contacts only.</summary>
-    public bool need_primary_email()
+    public bool ContactsOnly()
     {
         return this.contactsCheckBox.Checked;
     }
 
     /// <summary>True to upload the calendars only.</summary>
-    public bool getAttachOption()
+    public bool CalendarsOnly()
     {
         return this.calendarsCheckBox.Checked;
     }

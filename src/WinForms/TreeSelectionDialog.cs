@@ -27,7 +27,7 @@ public class TreeSelectionDialog : Form
     }
 
     /// <summary>The connected client, or null before OK.</summary>
-    public IEWSClient GetMailboxesTreeView()
+    public IEWSClient GetClient()
     {
         return this.client;
     }
