@@ -56,10 +56,10 @@ public sealed class ExportForm : Form
     private RadioButton rbColon;
     private RadioButton rbUnderscore;
     private GroupBox groupBox1;
-    private Button Attachments_dest_path_btn;
-    private TextBox attachments_path_text;
+    private Button log_path_btn;
+    private TextBox log_path_text;
     private Label label3;
-    private CheckBox check_attach;
+    private CheckBox check_log;
 
 
     public ExportForm(TreeView source_treeview, bool for_outlook7_ost)
@@ -103,7 +103,7 @@ public sealed class ExportForm : Form
     }
 
     /// <summary>
-    /// folderBrowserDialog1 is shared with the attachment browse button, so each browse starts at
+    /// folderBrowserDialog1 is shared with the log browse button, so each browse starts at
     /// the folder picked last.
     /// </summary>
     private void folder_browse_btn_Click(object sender, EventArgs e)
@@ -140,8 +140,8 @@ public sealed class ExportForm : Form
             }
             else
             {
-                // An attachment folder is only required when saving attachments is turned on.
-                if ((this.attachments_path_text.Text == string.Empty || attachments_path_text.Text == null) && this.check_attach.Checked)
+                // A log folder is only required when the log is turned on.
+                if ((this.log_path_text.Text == string.Empty || log_path_text.Text == null) && this.check_log.Checked)
                 {
                     MessageBox.Show(StringDecoder.DecryptString(592796485), StringDecoder.DecryptString(592802911), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
@@ -204,7 +204,7 @@ public sealed class ExportForm : Form
             ImageSettingsDialog pstOptions = new ImageSettingsDialog(GetKeepFolderStructure());
             if (pstOptions.ShowDialog(this) == DialogResult.OK)
             {
-                task = new MailExportForm(this.treeView_SourceOlmOl, dest_folder_path, StringDecoder.DecryptString(592796590), pstOptions.SplitSize(), pstOptions.SplitUnit(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, pstOptions.OnePst(), check_attach.Checked, attachments_path_text.Text, pstOptions.SplitPst(), GetKeepFolderStructure());
+                task = new MailExportForm(this.treeView_SourceOlmOl, dest_folder_path, StringDecoder.DecryptString(592796590), pstOptions.SplitSize(), pstOptions.SplitUnit(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, pstOptions.OnePst(), check_log.Checked, log_path_text.Text, pstOptions.SplitPst(), GetKeepFolderStructure());
             }
         }
         else
@@ -219,7 +219,7 @@ public sealed class ExportForm : Form
                     TreeSelectionDialog logOnDialog = new TreeSelectionDialog();
                     if (logOnDialog.ShowDialog(this) == DialogResult.OK)
                     {
-                        task = new MailExportForm(logOnDialog.GetClient(), this.treeView_SourceOlmOl, StringDecoder.DecryptString(592796596), uploadOptions.IntoOwnFolders(), uploadOptions.NewFolder(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, check_attach.Checked, attachments_path_text.Text, uploadOptions.ContactsOnly(), uploadOptions.CalendarsOnly(), folder_type, GetKeepFolderStructure());
+                        task = new MailExportForm(logOnDialog.GetClient(), this.treeView_SourceOlmOl, StringDecoder.DecryptString(592796596), uploadOptions.IntoOwnFolders(), uploadOptions.NewFolder(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, check_log.Checked, log_path_text.Text, uploadOptions.ContactsOnly(), uploadOptions.CalendarsOnly(), folder_type, GetKeepFolderStructure());
                         // This path shows its job dialog itself, so that it can report success or
                         // failure. No message appears when the job asks for settings instead.
                         if (task.ShowDialog() == DialogResult.OK)
@@ -250,7 +250,7 @@ public sealed class ExportForm : Form
                         FileListDialog logOnDialog = new FileListDialog();
                         if (logOnDialog.ShowDialog(this) == DialogResult.OK)
                         {
-                            task = new MailExportForm(logOnDialog.GetClient(), treeView_SourceOlmOl, StringDecoder.DecryptString(592795681), uploadOptions.IntoOwnFolders(), uploadOptions.NewFolder(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, check_attach.Checked, attachments_path_text.Text, uploadOptions.ContactsOnly(), uploadOptions.CalendarsOnly(), folder_type, GetKeepFolderStructure());
+                            task = new MailExportForm(logOnDialog.GetClient(), treeView_SourceOlmOl, StringDecoder.DecryptString(592795681), uploadOptions.IntoOwnFolders(), uploadOptions.NewFolder(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, check_log.Checked, log_path_text.Text, uploadOptions.ContactsOnly(), uploadOptions.CalendarsOnly(), folder_type, GetKeepFolderStructure());
                             if (task.ShowDialog() == DialogResult.OK)
                             {
                                 if (!task.SettingsRequested)
@@ -274,65 +274,65 @@ public sealed class ExportForm : Form
                     {
                         // The direct paths pass the combo box text as the naming pattern, so a
                         // value typed by the user is used as well as a listed item.
-                        task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795763), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
+                        task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795763), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_log.Checked, log_path_text.Text, GetKeepFolderStructure());
                     }
                     else
                     {
                         if (rbColon.Checked)
                         {
-                            task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795783), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
+                            task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795783), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_log.Checked, log_path_text.Text, GetKeepFolderStructure());
                         }
                         else
                         {
                             if (folder_without_mails.Checked)
                             {
-                                task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795787), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
+                                task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795787), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_log.Checked, log_path_text.Text, GetKeepFolderStructure());
                             }
                             else
                             {
                                 if (rbQuotes.Checked)
                                 {
-                                    task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795793), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
+                                    task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795793), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_log.Checked, log_path_text.Text, GetKeepFolderStructure());
                                 }
                                 else
                                 {
                                     if (rbMonth.Checked)
                                     {
-                                        task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795815), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
+                                        task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795815), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_log.Checked, log_path_text.Text, GetKeepFolderStructure());
                                     }
                                     else
                                     {
                                         if (rbDefault.Checked)
                                         {
-                                            task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795818), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
+                                            task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795818), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_log.Checked, log_path_text.Text, GetKeepFolderStructure());
                                         }
                                         else
                                         {
                                             if (rbYear.Checked)
                                             {
-                                                task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795824), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
+                                                task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795824), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_log.Checked, log_path_text.Text, GetKeepFolderStructure());
                                             }
                                             else
                                             {
                                                 if (rbDash.Checked)
                                                 {
-                                                    task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795847), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
+                                                    task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795847), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_log.Checked, log_path_text.Text, GetKeepFolderStructure());
                                                 }
                                                 else
                                                 {
                                                     if (rbPlus.Checked)
                                                     {
-                                                        task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795851), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
+                                                        task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795851), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_log.Checked, log_path_text.Text, GetKeepFolderStructure());
                                                     }
                                                     else
                                                     {
                                                         if (rbSubject.Checked)
                                                         {
-                                                            task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795857), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
+                                                            task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795857), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_log.Checked, log_path_text.Text, GetKeepFolderStructure());
                                                         }
                                                         else
                                                         {
-                                                            task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795879), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_attach.Checked, attachments_path_text.Text, GetKeepFolderStructure());
+                                                            task = new MailExportForm(treeView_SourceOlmOl, folder_naming_convention.Text, dest_folder_path, StringDecoder.DecryptString(592795879), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, check_log.Checked, log_path_text.Text, GetKeepFolderStructure());
                                                         }
                                                     }
                                                 }
@@ -475,20 +475,20 @@ public sealed class ExportForm : Form
     }
 
     /// <summary>
-    /// check_attach starts out checked, and this handler only runs on a change, so the path
+    /// check_log starts out checked, and this handler only runs on a change, so the path
     /// controls start enabled to match.
     /// </summary>
-    private void check_attach_CheckedChanged(object sender, EventArgs e)
+    private void check_log_CheckedChanged(object sender, EventArgs e)
     {
-        attachments_path_text.Enabled = check_attach.Checked;
-        Attachments_dest_path_btn.Enabled = check_attach.Checked;
+        log_path_text.Enabled = check_log.Checked;
+        log_path_btn.Enabled = check_log.Checked;
     }
 
-    private void Attachments_dest_path_btn_Click(object sender, EventArgs e)
+    private void log_path_btn_Click(object sender, EventArgs e)
     {
         if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
         {
-            attachments_path_text.Text = folderBrowserDialog1.SelectedPath;
+            log_path_text.Text = folderBrowserDialog1.SelectedPath;
         }
 
     }
@@ -516,10 +516,10 @@ public sealed class ExportForm : Form
         this.treeView_SourceOlmOl = new TreeView();
         this.splitContainer1 = new SplitContainer();
         this.groupBox1 = new GroupBox();
-        this.Attachments_dest_path_btn = new Button();
-        this.attachments_path_text = new TextBox();
+        this.log_path_btn = new Button();
+        this.log_path_text = new TextBox();
         this.label3 = new Label();
-        this.check_attach = new CheckBox();
+        this.check_log = new CheckBox();
         this.panel1 = new Panel();
         this.rbNoDelete = new RadioButton();
         this.rbDelete = new RadioButton();
@@ -673,10 +673,10 @@ public sealed class ExportForm : Form
         // 
         // groupBox1
         // 
-        this.groupBox1.Controls.Add(this.Attachments_dest_path_btn);
-        this.groupBox1.Controls.Add(this.attachments_path_text);
+        this.groupBox1.Controls.Add(this.log_path_btn);
+        this.groupBox1.Controls.Add(this.log_path_text);
         this.groupBox1.Controls.Add(this.label3);
-        this.groupBox1.Controls.Add(this.check_attach);
+        this.groupBox1.Controls.Add(this.check_log);
         this.groupBox1.Location = new System.Drawing.Point(15, 399);
         this.groupBox1.Margin = new Padding(4, 3, 4, 3);
         this.groupBox1.Name = StringDecoder.DecryptString(592794628);
@@ -686,31 +686,31 @@ public sealed class ExportForm : Form
         this.groupBox1.TabStop = false;
         this.groupBox1.Text = StringDecoder.DecryptString(592795626);
         // 
-        // Attachments_dest_path_btn
+        // log_path_btn
         // 
-        this.Attachments_dest_path_btn.BackColor = Color.RoyalBlue;
-        this.Attachments_dest_path_btn.FlatStyle = FlatStyle.Flat;
-        this.Attachments_dest_path_btn.Font = new Font(StringDecoder.DecryptString(592802735), 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
-        this.Attachments_dest_path_btn.ForeColor = Color.White;
-        this.Attachments_dest_path_btn.ImageAlign = ContentAlignment.MiddleRight;
-        this.Attachments_dest_path_btn.Location = new System.Drawing.Point(554, 27);
-        this.Attachments_dest_path_btn.Name = StringDecoder.DecryptString(592797212);
-        this.Attachments_dest_path_btn.Size = new System.Drawing.Size(105, 31);
-        this.Attachments_dest_path_btn.TabIndex = 61;
-        this.Attachments_dest_path_btn.Text = StringDecoder.DecryptString(592804485);
-        this.Attachments_dest_path_btn.UseVisualStyleBackColor = false;
-        this.Attachments_dest_path_btn.Click += new EventHandler(this.Attachments_dest_path_btn_Click);
+        this.log_path_btn.BackColor = Color.RoyalBlue;
+        this.log_path_btn.FlatStyle = FlatStyle.Flat;
+        this.log_path_btn.Font = new Font(StringDecoder.DecryptString(592802735), 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
+        this.log_path_btn.ForeColor = Color.White;
+        this.log_path_btn.ImageAlign = ContentAlignment.MiddleRight;
+        this.log_path_btn.Location = new System.Drawing.Point(554, 27);
+        this.log_path_btn.Name = StringDecoder.DecryptString(592797212);
+        this.log_path_btn.Size = new System.Drawing.Size(105, 31);
+        this.log_path_btn.TabIndex = 61;
+        this.log_path_btn.Text = StringDecoder.DecryptString(592804485);
+        this.log_path_btn.UseVisualStyleBackColor = false;
+        this.log_path_btn.Click += new EventHandler(this.log_path_btn_Click);
         // 
-        // attachments_path_text
+        // log_path_text
         // 
-        this.attachments_path_text.BackColor = Color.White;
-        this.attachments_path_text.Font = new Font(StringDecoder.DecryptString(592802735), 10f);
-        this.attachments_path_text.Location = new System.Drawing.Point(242, 31);
-        this.attachments_path_text.Margin = new Padding(4, 3, 4, 3);
-        this.attachments_path_text.Name = StringDecoder.DecryptString(592795500);
-        this.attachments_path_text.ReadOnly = true;
-        this.attachments_path_text.Size = new System.Drawing.Size(304, 23);
-        this.attachments_path_text.TabIndex = 60;
+        this.log_path_text.BackColor = Color.White;
+        this.log_path_text.Font = new Font(StringDecoder.DecryptString(592802735), 10f);
+        this.log_path_text.Location = new System.Drawing.Point(242, 31);
+        this.log_path_text.Margin = new Padding(4, 3, 4, 3);
+        this.log_path_text.Name = StringDecoder.DecryptString(592795500);
+        this.log_path_text.ReadOnly = true;
+        this.log_path_text.Size = new System.Drawing.Size(304, 23);
+        this.log_path_text.TabIndex = 60;
         // 
         // label3
         // 
@@ -722,18 +722,18 @@ public sealed class ExportForm : Form
         this.label3.TabIndex = 59;
         this.label3.Text = StringDecoder.DecryptString(592797224);
         // 
-        // check_attach
+        // check_log
         // 
-        this.check_attach.AutoSize = true;
-        this.check_attach.Checked = true;
-        this.check_attach.CheckState = CheckState.Checked;
-        this.check_attach.Location = new System.Drawing.Point(21, 35);
-        this.check_attach.Name = StringDecoder.DecryptString(592795538);
-        this.check_attach.Size = new System.Drawing.Size(86, 17);
-        this.check_attach.TabIndex = 58;
-        this.check_attach.Text = StringDecoder.DecryptString(592795559);
-        this.check_attach.UseVisualStyleBackColor = true;
-        this.check_attach.CheckedChanged += new EventHandler(this.check_attach_CheckedChanged);
+        this.check_log.AutoSize = true;
+        this.check_log.Checked = true;
+        this.check_log.CheckState = CheckState.Checked;
+        this.check_log.Location = new System.Drawing.Point(21, 35);
+        this.check_log.Name = StringDecoder.DecryptString(592795538);
+        this.check_log.Size = new System.Drawing.Size(86, 17);
+        this.check_log.TabIndex = 58;
+        this.check_log.Text = StringDecoder.DecryptString(592795559);
+        this.check_log.UseVisualStyleBackColor = true;
+        this.check_log.CheckedChanged += new EventHandler(this.check_log_CheckedChanged);
         // 
         // panel1
         // 
