@@ -26,7 +26,7 @@ public sealed class ExportForm : Form
     private ImageList imageList1;
     private TreeView treeView_SourceOlmOl;
     private SplitContainer splitContainer1;
-    private Button start_btn;
+    private Button cancel_btn;
     private GroupBox groupBox4;
     private RadioButton folder_with_mails;
     private RadioButton folder_without_mails;
@@ -114,7 +114,7 @@ public sealed class ExportForm : Form
         }
     }
 
-    private void start_btn_Click(object sender, EventArgs e)
+    private void cancel_btn_Click(object sender, EventArgs e)
     {
         // Setting DialogResult on a modal form closes it, with Cancel returned to the caller.
         DialogResult = DialogResult.Cancel;
@@ -523,7 +523,7 @@ public sealed class ExportForm : Form
         this.panel1 = new Panel();
         this.rbNoDelete = new RadioButton();
         this.rbDelete = new RadioButton();
-        this.start_btn = new Button();
+        this.cancel_btn = new Button();
         this.groupBox4 = new GroupBox();
         this.rbColon = new RadioButton();
         this.rbUnderscore = new RadioButton();
@@ -661,7 +661,7 @@ public sealed class ExportForm : Form
         this.splitContainer1.Panel2.Controls.Add(this.panel1);
         this.splitContainer1.Panel2.Controls.Add(this.date_range);
         this.splitContainer1.Panel2.Controls.Add(this.groupBox2);
-        this.splitContainer1.Panel2.Controls.Add(this.start_btn);
+        this.splitContainer1.Panel2.Controls.Add(this.cancel_btn);
         this.splitContainer1.Panel2.Controls.Add(this.groupBox4);
         this.splitContainer1.Panel2.Controls.Add(this.groupBox5);
         this.splitContainer1.Panel2.Controls.Add(this.button2);
@@ -776,19 +776,19 @@ public sealed class ExportForm : Form
         this.rbDelete.UseVisualStyleBackColor = true;
         this.rbDelete.CheckedChanged += new EventHandler(this.rbStructure_CheckedChanged);
         // 
-        // start_btn
+        // cancel_btn
         // 
-        this.start_btn.BackColor = Color.RoyalBlue;
-        this.start_btn.FlatStyle = FlatStyle.Flat;
-        this.start_btn.Font = new Font(StringDecoder.DecryptString(592802735), 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
-        this.start_btn.ForeColor = Color.White;
-        this.start_btn.Location = new System.Drawing.Point(426, 580);
-        this.start_btn.Name = StringDecoder.DecryptString(592803224);
-        this.start_btn.Size = new System.Drawing.Size(105, 31);
-        this.start_btn.TabIndex = 20;
-        this.start_btn.Text = StringDecoder.DecryptString(592803240);
-        this.start_btn.UseVisualStyleBackColor = false;
-        this.start_btn.Click += new EventHandler(this.start_btn_Click);
+        this.cancel_btn.BackColor = Color.RoyalBlue;
+        this.cancel_btn.FlatStyle = FlatStyle.Flat;
+        this.cancel_btn.Font = new Font(StringDecoder.DecryptString(592802735), 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
+        this.cancel_btn.ForeColor = Color.White;
+        this.cancel_btn.Location = new System.Drawing.Point(426, 580);
+        this.cancel_btn.Name = StringDecoder.DecryptString(592803224);
+        this.cancel_btn.Size = new System.Drawing.Size(105, 31);
+        this.cancel_btn.TabIndex = 20;
+        this.cancel_btn.Text = StringDecoder.DecryptString(592803240);
+        this.cancel_btn.UseVisualStyleBackColor = false;
+        this.cancel_btn.Click += new EventHandler(this.cancel_btn_Click);
         // 
         // groupBox4
         // 
