@@ -130,8 +130,7 @@ namespace DorneRex
         {
             this.hasCheckedNode = false;
             this.FindCheckedNode(this.folderTree.Nodes[0]);
-            bool flag = this.hasCheckedNode;
-            if (flag)
+            if (this.hasCheckedNode)
             {
                 this.filterButton.Enabled = false;
                 this.cancelButton.Enabled = true;
@@ -141,15 +140,14 @@ namespace DorneRex
                 // passes. On an early return it is simply dropped.
                 this.searchThread = new Thread(new ThreadStart(this.RunSearch));
 
-                // flag2 is true when none of the extra filters (date, read state, attachment) is
-                // active. An empty search text is only rejected in that case. So an empty To field
-                // plus Only Unread lists every message that passes the read filter.
-                bool flag2 = !this.filterDateCheckBox.Checked && !this.onlyUnreadCheckBox.Checked &&
+                // noExtraFilter is true when none of the extra filters (date, read state,
+                // attachment) is active. An empty search text is only rejected in that case. So an
+                // empty To field plus Only Unread lists every message that passes the read filter.
+                bool noExtraFilter = !this.filterDateCheckBox.Checked && !this.onlyUnreadCheckBox.Checked &&
                              !this.onlyReadCheckBox.Checked && !this.withAttachmentCheckBox.Checked;
 
-                bool flag3 = !this.toRadioButton.Checked && !this.fromRadioButton.Checked &&
-                             !this.subjectRadioButton.Checked && !this.bodyRadioButton.Checked && flag2;
-                if (flag3)
+                if (!this.toRadioButton.Checked && !this.fromRadioButton.Checked &&
+                    !this.subjectRadioButton.Checked && !this.bodyRadioButton.Checked && noExtraFilter)
                 {
                     MessageBox.Show(StringResources.Txt_Err_Valid_Type, StringResources.InfoMsg, MessageBoxButtons.OK,
                         MessageBoxIcon.Asterisk);
@@ -157,8 +155,7 @@ namespace DorneRex
                     return;
                 }
 
-                bool flag4 = this.toRadioButton.Checked && this.toTextBox.Text == string.Empty && flag2;
-                if (flag4)
+                if (this.toRadioButton.Checked && this.toTextBox.Text == string.Empty && noExtraFilter)
                 {
                     MessageBox.Show(StringResources.Txt_Err_To_Field, StringResources.InfoMsg, MessageBoxButtons.OK,
                         MessageBoxIcon.Asterisk);
@@ -167,8 +164,7 @@ namespace DorneRex
                     return;
                 }
 
-                bool flag5 = this.fromRadioButton.Checked && this.fromTextBox.Text == string.Empty && flag2;
-                if (flag5)
+                if (this.fromRadioButton.Checked && this.fromTextBox.Text == string.Empty && noExtraFilter)
                 {
                     MessageBox.Show(StringResources.Txt_Err_From_Field, StringResources.InfoMsg, MessageBoxButtons.OK,
                         MessageBoxIcon.Asterisk);
@@ -177,8 +173,7 @@ namespace DorneRex
                     return;
                 }
 
-                bool flag6 = this.subjectRadioButton.Checked && this.subjectTextBox.Text == string.Empty && flag2;
-                if (flag6)
+                if (this.subjectRadioButton.Checked && this.subjectTextBox.Text == string.Empty && noExtraFilter)
                 {
                     MessageBox.Show(StringResources.Txt_Err_Sub_Field, StringResources.InfoMsg, MessageBoxButtons.OK,
                         MessageBoxIcon.Asterisk);
@@ -187,8 +182,7 @@ namespace DorneRex
                     return;
                 }
 
-                bool flag7 = this.bodyRadioButton.Checked && this.bodyTextBox.Text == string.Empty && flag2;
-                if (flag7)
+                if (this.bodyRadioButton.Checked && this.bodyTextBox.Text == string.Empty && noExtraFilter)
                 {
                     MessageBox.Show(StringResources.Txt_Err_Msg_Body, StringResources.InfoMsg, MessageBoxButtons.OK,
                         MessageBoxIcon.Asterisk);
@@ -199,9 +193,8 @@ namespace DorneRex
 
                 // A date range with both ends on today's date is treated as not set and is
                 // rejected.
-                bool flag8 = this.filterDateCheckBox.Checked && this.fromDatePicker.Value.Date == DateTime.Now.Date &&
-                             this.toDatePicker.Value.Date == DateTime.Now.Date;
-                if (flag8)
+                if (this.filterDateCheckBox.Checked && this.fromDatePicker.Value.Date == DateTime.Now.Date &&
+                    this.toDatePicker.Value.Date == DateTime.Now.Date)
                 {
                     MessageBox.Show(StringResources.Txt_Err_Valid_Date_or_Range, StringResources.InfoMsg,
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -236,11 +229,9 @@ namespace DorneRex
                 // call, because FindCheckedNode only ever sets it to true.
                 this.hasCheckedNode = false;
                 this.FindCheckedNode(treeNode);
-                bool flag = this.hasCheckedNode;
-                if (flag)
+                if (this.hasCheckedNode)
                 {
-                    bool flag2 = treeNode.Tag == null;
-                    if (flag2)
+                    if (treeNode.Tag == null)
                     {
                         foreach (TreeNode node in treeNode.Nodes)
                         {
@@ -264,12 +255,11 @@ namespace DorneRex
         {
             try
             {
-                bool isChecked = node.Checked;
-                if (isChecked)
+                if (node.Checked)
                 {
-                    bool flag = false;
-                    bool flag2 = false;
-                    bool flag3 = false;
+                    bool matchesUnread = false;
+                    bool matchesRead = false;
+                    bool matchesAttachment = false;
                     MailMessage mailMessage = new MailMessage();
 
                     using (OlmStorage olmStorage = new OlmStorage(node.Name))
@@ -290,26 +280,24 @@ namespace DorneRex
                                 continue;
 
                             // Only Unread keeps the unread messages, and Only Read the read ones.
-                            flag = (!this.onlyUnreadCheckBox.Checked ||
+                            matchesUnread = (!this.onlyUnreadCheckBox.Checked ||
                                     !mapiMessage.Flags.HasFlag(MapiMessageFlags.MSGFLAG_READ));
 
-                            flag2 = (this.onlyReadCheckBox.Checked ?
+                            matchesRead = (this.onlyReadCheckBox.Checked ?
                                     (mapiMessage.Flags.HasFlag(MapiMessageFlags.MSGFLAG_READ)) : true);
 
                             // When With Attachment is ticked, the converted message must carry at
                             // least one attachment.
-                            flag3 = (!this.withAttachmentCheckBox.Checked || mailMessage.Attachments.Count > 0);
+                            matchesAttachment = (!this.withAttachmentCheckBox.Checked || mailMessage.Attachments.Count > 0);
 
                             // Only one field is tested. When no radio button is checked, the body
                             // branch below is taken.
-                            bool isToChecked = toRadioButton.Checked;
-                            if (isToChecked)
+                            if (toRadioButton.Checked)
                             {
                                 // A case-insensitive substring match. An empty search text matches
                                 // every message, and this is allowed when another filter such as a
                                 // date or read state is ticked.
-                                bool flag4 = mapiMessage.DisplayTo.ToLower().Contains(this.toTextBox.Text.ToLower()) && flag && flag2 && flag3;
-                                if (flag4)
+                                if (mapiMessage.DisplayTo.ToLower().Contains(this.toTextBox.Text.ToLower()) && matchesUnread && matchesRead && matchesAttachment)
                                 {
                                     // Invoke blocks the worker until the UI thread has added the
                                     // row, so rows appear in the order the messages were
@@ -321,13 +309,11 @@ namespace DorneRex
                             }
                             else
                             {
-                                bool isFromChecked = fromRadioButton.Checked;
-                                if (isFromChecked)
+                                if (fromRadioButton.Checked)
                                 {
                                     // The sender matches on either the address, when there is one,
                                     // or the display name.
-                                    bool flag5 = ((mapiMessage.SenderEmailAddress != null) && mapiMessage.SenderEmailAddress.ToLower().Contains(this.fromTextBox.Text.ToLower()) || mapiMessage.SenderName.ToLower().Contains(this.fromTextBox.Text.ToLower())) && flag && flag2 && flag3;
-                                    if (flag5)
+                                    if (((mapiMessage.SenderEmailAddress != null) && mapiMessage.SenderEmailAddress.ToLower().Contains(this.fromTextBox.Text.ToLower()) || mapiMessage.SenderName.ToLower().Contains(this.fromTextBox.Text.ToLower())) && matchesUnread && matchesRead && matchesAttachment)
                                     {
                                         this.Invoke(new MethodInvoker(delegate {
                                             this.messageList.Items.Add(this.CreateListItem(mapiMessage));
@@ -336,11 +322,9 @@ namespace DorneRex
                                 }
                                 else
                                 {
-                                    bool isSubjectChecked = subjectRadioButton.Checked;
-                                    if (isSubjectChecked)
+                                    if (subjectRadioButton.Checked)
                                     {
-                                        bool flag6 = mapiMessage.Subject.ToLower().Contains(this.subjectTextBox.Text.ToLower()) && flag && flag2 && flag3;
-                                        if (flag6)
+                                        if (mapiMessage.Subject.ToLower().Contains(this.subjectTextBox.Text.ToLower()) && matchesUnread && matchesRead && matchesAttachment)
                                         {
                                             this.Invoke(new MethodInvoker(delegate {
                                                 this.messageList.Items.Add(this.CreateListItem(mapiMessage));
@@ -351,8 +335,7 @@ namespace DorneRex
                                     {
                                         // A message with a null Body throws here and is skipped by
                                         // the catch.
-                                        bool flag7 = mapiMessage.Body.ToLower().Contains(this.bodyTextBox.Text.ToLower()) && flag && flag2 && flag3;
-                                        if (flag7)
+                                        if (mapiMessage.Body.ToLower().Contains(this.bodyTextBox.Text.ToLower()) && matchesUnread && matchesRead && matchesAttachment)
                                         {
                                             this.Invoke(new MethodInvoker(delegate {
                                                 this.messageList.Items.Add(this.CreateListItem(mapiMessage));
@@ -368,8 +351,7 @@ namespace DorneRex
                     }
                     }
                 }
-                bool flag8 = node.Nodes.Count > 0;
-                if (flag8)
+                if (node.Nodes.Count > 0)
                 {
                     foreach (TreeNode node2 in node.Nodes)
                     {
@@ -444,8 +426,7 @@ namespace DorneRex
         private void CancelButton_Click(object sender, EventArgs e)
         {
             this.searchThread.Abort();
-            bool flag = messageList.Items.Count > 0;
-            if (flag)
+            if (messageList.Items.Count > 0)
             {
                 MessageBox.Show(messageList.Items.Count.ToString() + StringResources.Txt_Int_FilterCompletedMsg, StringResources.InfoMsg, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
@@ -466,8 +447,7 @@ namespace DorneRex
             this.messageList.Items.Clear();
             this.foundMessages.Clear();
             // The search thread also counts as running while it waits in Invoke for this thread.
-            bool flag = this.searchThread != null && (this.searchThread.ThreadState & ~System.Threading.ThreadState.WaitSleepJoin) == System.Threading.ThreadState.Running;
-            if (flag)
+            if (this.searchThread != null && (this.searchThread.ThreadState & ~System.Threading.ThreadState.WaitSleepJoin) == System.Threading.ThreadState.Running)
             {
                 this.searchThread.Abort();
                 // Posted, so that it runs after the updates that the thread had already posted.
@@ -500,8 +480,7 @@ namespace DorneRex
                 }
                 else
                 {
-                bool flag = messageList.CheckedIndices.Count > 0;
-                if (flag)
+                if (messageList.CheckedIndices.Count > 0)
                 {
                     List<MapiMessage> checkedList = new List<MapiMessage>();
                     foreach (int i in messageList.CheckedIndices)
@@ -554,8 +533,7 @@ namespace DorneRex
                 return;
             }
 
-            bool flag = this.messageList.SelectedItems.Count > 0;
-            if (flag)
+            if (this.messageList.SelectedItems.Count > 0)
             {
                 // The row's position in messageList is used as the index into foundMessages.
                 MapiMessage mapiMessage = this.foundMessages[this.messageList.Items.IndexOf(this.messageList.SelectedItems[0])];
@@ -563,8 +541,7 @@ namespace DorneRex
                 string text = mailMessage.Subject;
                 // A missing or empty subject falls back to a fixed text before it is used as a
                 // file name.
-                bool flag2 = text == string.Empty || text == null;
-                if (flag2)
+                if (text == string.Empty || text == null)
                 {
                     text = StringResources.Txt_Err_Sub;
                 }
@@ -584,8 +561,7 @@ namespace DorneRex
                 text = ((text.Length > 25) ? text.Substring(0, 24) : text);
                 this.saveFileDialog.Filter = StringResources.Txt_EML;
                 this.saveFileDialog.FileName = text;
-                bool flag3 = this.saveFileDialog.ShowDialog() == DialogResult.OK;
-                if (flag3)
+                if (this.saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     // The dialog has already added the filter's extension to the name; the path
                     // is made unique.
@@ -608,14 +584,12 @@ namespace DorneRex
                 return;
             }
 
-            bool flag = this.messageList.SelectedItems.Count > 0;
-            if (flag)
+            if (this.messageList.SelectedItems.Count > 0)
             {
                 MapiMessage mapiMessage = this.foundMessages[this.messageList.Items.IndexOf(this.messageList.SelectedItems[0])];
                 MailMessage mailMessage = mapiMessage.ToMailMessage(new MailConversionOptions { ConvertAsTnef = true });
                 string text = mailMessage.Subject;
-                bool flag2 = text == string.Empty || text == null;
-                if (flag2)
+                if (text == string.Empty || text == null)
                 {
                     text = StringResources.Txt_Err_Sub;
                 }
@@ -631,8 +605,7 @@ namespace DorneRex
                 text = ((text.Length > 25) ? text.Substring(0, 24) : text);
                 this.saveFileDialog.Filter = StringResources.Txt_MSG;
                 this.saveFileDialog.FileName = text;
-                bool flag3 = this.saveFileDialog.ShowDialog() == DialogResult.OK;
-                if (flag3)
+                if (this.saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     mailMessage.Save(this.GetUniqueFileName(this.saveFileDialog.FileName, StringResources.Txt_ExtMSG), SaveOptions.DefaultMsg);
                 }
@@ -653,14 +626,12 @@ namespace DorneRex
                 return;
             }
 
-            bool flag = this.messageList.SelectedItems.Count > 0;
-            if (flag)
+            if (this.messageList.SelectedItems.Count > 0)
             {
                 MapiMessage mapiMessage = this.foundMessages[this.messageList.Items.IndexOf(this.messageList.SelectedItems[0])];
                 MailMessage mailMessage = mapiMessage.ToMailMessage(new MailConversionOptions { ConvertAsTnef = true });
                 string text = mailMessage.Subject;
-                bool flag2 = text == string.Empty || text == null;
-                if (flag2)
+                if (text == string.Empty || text == null)
                 {
                     text = StringResources.Txt_Err_Sub;
                 }
@@ -676,8 +647,7 @@ namespace DorneRex
                 text = ((text.Length > 25) ? text.Substring(0, 24) : text);
                 this.saveFileDialog.Filter = StringResources.Txt_RTF;
                 this.saveFileDialog.FileName = text;
-                bool flag3 = this.saveFileDialog.ShowDialog() == DialogResult.OK;
-                if (flag3)
+                if (this.saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     // BodyRtf is written as text with StreamWriter's default encoding. Disposing
                     // the writer also closes the file.
@@ -705,14 +675,12 @@ namespace DorneRex
                 return;
             }
 
-            bool flag = this.messageList.SelectedItems.Count > 0;
-            if (flag)
+            if (this.messageList.SelectedItems.Count > 0)
             {
                 MapiMessage mapiMessage = this.foundMessages[this.messageList.Items.IndexOf(this.messageList.SelectedItems[0])];
                 MailMessage mailMessage = mapiMessage.ToMailMessage(new MailConversionOptions { ConvertAsTnef = true });
                 string text = mailMessage.Subject;
-                bool flag2 = text == string.Empty || text == null;
-                if (flag2)
+                if (text == string.Empty || text == null)
                 {
                     text = StringResources.Txt_Err_Sub;
                 }
@@ -728,8 +696,7 @@ namespace DorneRex
                 text = ((text.Length > 25) ? text.Substring(0, 24) : text);
                 this.saveFileDialog.Filter = StringResources.Txt_HTML;
                 this.saveFileDialog.FileName = text;
-                bool flag3 = this.saveFileDialog.ShowDialog() == DialogResult.OK;
-                if (flag3)
+                if (this.saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     mailMessage.Save(this.GetUniqueFileName(this.saveFileDialog.FileName, StringResources.Txt_ExtHTM), SaveOptions.DefaultHtml);
                 }
@@ -753,14 +720,12 @@ namespace DorneRex
                 return;
             }
 
-            bool flag = this.messageList.SelectedItems.Count > 0;
-            if (flag)
+            if (this.messageList.SelectedItems.Count > 0)
             {
                 MapiMessage mapiMessage = this.foundMessages[this.messageList.Items.IndexOf(this.messageList.SelectedItems[0])];
                 MailMessage mailMessage = mapiMessage.ToMailMessage(new MailConversionOptions { ConvertAsTnef = true });
                 string text = mailMessage.Subject;
-                bool flag2 = text == string.Empty || text == null;
-                if (flag2)
+                if (text == string.Empty || text == null)
                 {
                     text = StringResources.Txt_Err_Sub;
                 }
@@ -776,8 +741,7 @@ namespace DorneRex
                 text = ((text.Length > 25) ? text.Substring(0, 24) : text);
                 this.saveFileDialog.Filter = StringResources.Txt_MHTML;
                 this.saveFileDialog.FileName = text;
-                bool flag3 = this.saveFileDialog.ShowDialog() == DialogResult.OK;
-                if (flag3)
+                if (this.saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     // The .mht file gets MHTML, as the export of MailExportForm writes it.
                     mailMessage.Save(this.GetUniqueFileName(this.saveFileDialog.FileName, StringResources.Txt_ExtMHT), SaveOptions.DefaultMhtml);
@@ -794,15 +758,13 @@ namespace DorneRex
         /// </summary>
         private void FindCheckedNode(TreeNode node)
         {
-            bool isChecked = node.Checked;
-            if (isChecked)
+            if (node.Checked)
             {
                 this.hasCheckedNode = true;
             }
             else
             {
-                bool flag = node.Nodes.Count > 0;
-                if (flag)
+                if (node.Nodes.Count > 0)
                 {
                     foreach (TreeNode node2 in node.Nodes)
                     {
@@ -829,14 +791,12 @@ namespace DorneRex
         /// </summary>
         private string GetUniqueFileName(string filePath, string extension)
         {
-            bool flag = File.Exists(filePath);
-            if (flag)
+            if (File.Exists(filePath))
             {
                 string directoryName = Path.GetDirectoryName(filePath);
                 string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(filePath);
                 string text = string.Empty;
-                bool flag2 = extension == string.Empty;
-                if (flag2)
+                if (extension == string.Empty)
                 {
                     text = Path.GetExtension(filePath);
                 }
@@ -886,8 +846,7 @@ namespace DorneRex
         }
         protected override void Dispose(bool disposing)
         {
-            bool flag = disposing && this.components != null;
-            if (flag)
+            if (disposing && this.components != null)
             {
                 this.components.Dispose();
             }
@@ -895,8 +854,7 @@ namespace DorneRex
         }
         private void MessageList_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            bool flag = this.messageList.SelectedItems.Count > 0;
-            if (flag)
+            if (this.messageList.SelectedItems.Count > 0)
             {
                 int item = this.messageList.Items.IndexOf((this.messageList.SelectedItems)[0]);
                 MapiMessage mapiMessage_ = this.foundMessages[item];
@@ -1344,8 +1302,7 @@ namespace DorneRex
             this.filterButton.Enabled = true;
             this.cancelButton.Enabled = false;
             this.progressPictureBox.Visible = false;
-            bool flag = this.messageList.Items.Count > 0;
-            if (flag)
+            if (this.messageList.Items.Count > 0)
             {
                 MessageBox.Show(this, this.messageList.Items.Count.ToString() + StringResources.Txt_Int_FilterCompletedMsg, StringResources.InfoMsg, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
