@@ -549,10 +549,8 @@ namespace DorneRex
                 {
                     // Every character in invalidFileNameChars is replaced by '-' so the subject
                     // can be used as a default file name.
-                    char[] array = this.invalidFileNameChars;
-                    for (int i = 0; i < array.Length; i++)
+                    foreach (char oldChar in this.invalidFileNameChars)
                     {
-                        char oldChar = array[i];
                         text = text.Replace(oldChar, '-');
                     }
                 }
@@ -595,10 +593,8 @@ namespace DorneRex
                 }
                 else
                 {
-                    char[] array = this.invalidFileNameChars;
-                    for (int i = 0; i < array.Length; i++)
+                    foreach (char oldChar in this.invalidFileNameChars)
                     {
-                        char oldChar = array[i];
                         text = text.Replace(oldChar, '-');
                     }
                 }
@@ -637,10 +633,8 @@ namespace DorneRex
                 }
                 else
                 {
-                    char[] array = this.invalidFileNameChars;
-                    for (int i = 0; i < array.Length; i++)
+                    foreach (char oldChar in this.invalidFileNameChars)
                     {
-                        char oldChar = array[i];
                         text = text.Replace(oldChar, '-');
                     }
                 }
@@ -686,10 +680,8 @@ namespace DorneRex
                 }
                 else
                 {
-                    char[] array = this.invalidFileNameChars;
-                    for (int i = 0; i < array.Length; i++)
+                    foreach (char oldChar in this.invalidFileNameChars)
                     {
-                        char oldChar = array[i];
                         text = text.Replace(oldChar, '-');
                     }
                 }
@@ -731,10 +723,8 @@ namespace DorneRex
                 }
                 else
                 {
-                    char[] array = this.invalidFileNameChars;
-                    for (int i = 0; i < array.Length; i++)
+                    foreach (char oldChar in this.invalidFileNameChars)
                     {
-                        char oldChar = array[i];
                         text = text.Replace(oldChar, '-');
                     }
                 }
@@ -795,36 +785,35 @@ namespace DorneRex
             {
                 string directoryName = Path.GetDirectoryName(filePath);
                 string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(filePath);
-                string text = string.Empty;
+                string fileExtension = string.Empty;
                 if (extension == string.Empty)
                 {
-                    text = Path.GetExtension(filePath);
+                    fileExtension = Path.GetExtension(filePath);
                 }
                 else
                 {
-                    text = extension;
+                    fileExtension = extension;
                 }
-                int num = 0;
+                int counter = 0;
                 Regex regex = new Regex(StringResources.Txt_Str_Count);
                 Match match = regex.Match(fileNameWithoutExtension);
-                string text2 = " ";
-                bool success = match.Success;
+                string separator = " ";
                 // If the name already carries a counter matched by the Txt_Str_Count pattern
                 // (group 1), numbering continues from it. The old counter text is removed, and no
                 // space separator is added.
-                if (success)
+                if (match.Success)
                 {
-                    text2 = string.Empty;
-                    string text3 = match.Groups[1].Captures[0].Value;
-                    num = int.Parse(text3);
-                    fileNameWithoutExtension = fileNameWithoutExtension.Replace(StringResources.Txt_Str_Front_Brack + text3 + StringResources.Txt_Str_Rear_Brack, string.Empty);
+                    separator = string.Empty;
+                    string counterText = match.Groups[1].Captures[0].Value;
+                    counter = int.Parse(counterText);
+                    fileNameWithoutExtension = fileNameWithoutExtension.Replace(StringResources.Txt_Str_Front_Brack + counterText + StringResources.Txt_Str_Rear_Brack, string.Empty);
                 }
                 // The loop ends at the first path that does not exist, so an existing file is
                 // never overwritten.
                 do
                 {
-                    num++;
-                    filePath = Path.Combine(directoryName, string.Format(StringResources.Txt_FilePath_Format, fileNameWithoutExtension, num, text, text2));
+                    counter++;
+                    filePath = Path.Combine(directoryName, string.Format(StringResources.Txt_FilePath_Format, fileNameWithoutExtension, counter, fileExtension, separator));
                 }
                 while (File.Exists(filePath));
             }
