@@ -122,20 +122,20 @@ public partial class MainWindow : Window
         var platformHandle = TryGetPlatformHandle();
         if (platformHandle != null)
         {
-            RECT taskbarRect = new RECT();
-            GetWindowRect(platformHandle.Handle, out RECT workingArea);
+            RECT workArea = new RECT();
+            GetWindowRect(platformHandle.Handle, out RECT windowRect);
             // SPI_GETWORKAREA fills the rect with the work area, which is the screen without the
             // taskbar. The window is then moved and sized to match it.
-            SystemParametersInfo(SPI_GETWORKAREA, 0, ref taskbarRect, 0);
+            SystemParametersInfo(SPI_GETWORKAREA, 0, ref workArea, 0);
 
-            int width = taskbarRect.Right - taskbarRect.Left;
+            int width = workArea.Right - workArea.Left;
             // The height is the work area minus one pixel. For example, a work area from Top 0 to
             // Bottom 1040 gives a height of 1039.
-            int height = taskbarRect.Bottom - taskbarRect.Top - 1;
+            int height = workArea.Bottom - workArea.Top - 1;
 
             // SWP_NOZORDER | SWP_NOACTIVATE changes only the position and size. The stacking order
             // and focus stay as they are.
-            SetWindowPos(platformHandle.Handle, IntPtr.Zero, taskbarRect.Left, taskbarRect.Top, width, height, SWP_NOZORDER | SWP_NOACTIVATE);
+            SetWindowPos(platformHandle.Handle, IntPtr.Zero, workArea.Left, workArea.Top, width, height, SWP_NOZORDER | SWP_NOACTIVATE);
         }
     }
 
