@@ -173,15 +173,15 @@ public partial class MainWindow : Window
 
     private void Window_Resized(object sender, WindowResizedEventArgs e)
     {
-        bool status = WindowState == WindowState.Maximized;
+        bool isMaximized = WindowState == WindowState.Maximized;
         if (DataContext is MainWindowViewModel main)
         {
             // The cast throws if MonthView's DataContext is not a MonthViewModel.
             MonthViewModel monthViewModel = (MonthViewModel)main.CalendarView.MonthView.DataContext;
-            monthViewModel.IsMaximized = status;
+            monthViewModel.IsMaximized = isMaximized;
             foreach (var monthDay in monthViewModel.CalendarDays)
             {
-                monthDay.IsMaximized = status;
+                monthDay.IsMaximized = isMaximized;
             }
         }
     }
