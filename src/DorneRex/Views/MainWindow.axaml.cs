@@ -160,13 +160,13 @@ public partial class MainWindow : Window
     {
         if (e.Source is TabControl tabControl && DataContext is MainWindowViewModel main)
         {
-            MailViewModel mVM = main.MailView;
+            MailViewModel mailViewModel = main.MailView;
            
             // Index 0 is the Mail tab. Its viewer is initialised again each time that tab is
             // selected.
-            if (mVM is not null && tabControl.SelectedIndex == 0)
+            if (mailViewModel is not null && tabControl.SelectedIndex == 0)
             {
-                mVM.InitializeMailViewer();
+                mailViewModel.InitializeMailViewer();
             }
         }
     }
