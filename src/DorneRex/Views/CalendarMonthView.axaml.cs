@@ -20,10 +20,10 @@ public partial class CalendarMonthView : UserControl
         {
             // The drawer follows the open and close events of the MonthViewModel set as DataContext,
             // subscribed once when it is set, not again on each attach (a tab switch).
-            if (this.DataContext is MonthViewModel _calendar)
+            if (this.DataContext is MonthViewModel monthViewModel)
             {
-                _calendar.OffcanvasOpened += async (sender, e) => await OpenDrawer();
-                _calendar.OffcanvasClosed += async (sender, e) => await CloseDrawer();
+                monthViewModel.OffcanvasOpened += async (sender, e) => await OpenDrawer();
+                monthViewModel.OffcanvasClosed += async (sender, e) => await CloseDrawer();
             }
         };
     }
@@ -55,7 +55,7 @@ public partial class CalendarMonthView : UserControl
     /// </summary>
     public async Task OpenDrawer()
     {
-        if (DataContext is MonthViewModel _calendar)
+        if (DataContext is MonthViewModel monthViewModel)
         {
             var drawerHost = this.FindControl<Border>("Offcanvas");
             // Visibility comes first so the slide-in to offset 0 can be seen.
@@ -63,20 +63,20 @@ public partial class CalendarMonthView : UserControl
             // Listeners hear of the open at once, before the 300 ms wait, unlike on close.
             OffcanvasViewStateChanged?.Invoke(this, new CustomEventArgs { IsOpened = true });
             drawerHost.RenderTransform = new TranslateTransform(0, 0); 
-            _calendar.IsOffcanvasOpen = true;
+            monthViewModel.IsOffcanvasOpen = true;
             await Task.Delay(300);
         }
     }
 
     public async Task CloseDrawer()
     {
-        if (DataContext is MonthViewModel _calendar)
+        if (DataContext is MonthViewModel monthViewModel)
         {
             var drawerHost = this.FindControl<Border>("Offcanvas");
             // Slides the drawer 300 units to the right before hiding it, so the slide-out can play
             // while it is still visible.
             drawerHost.RenderTransform = new TranslateTransform(300, 0);
-            _calendar.IsOffcanvasOpen = false;
+            monthViewModel.IsOffcanvasOpen = false;
             // Waits 300 ms for the slide-out; the closed notification and hiding wait until then,
             // and hiding earlier would cut off the animation.
             await Task.Delay(300);
