@@ -92,14 +92,14 @@ namespace DorneRex.ViewModels
                 // new result list.
                 SelectAll = false;
                 FilteredMessages.Clear();
-                foreach (var data in Nodes)
+                foreach (var rootNode in Nodes)
                 {
                     try
                     {
-                        using FileStream stream = new FileStream(data.File, FileMode.Open, FileAccess.Read, FileShare.Read);
+                        using FileStream stream = new FileStream(rootNode.File, FileMode.Open, FileAccess.Read, FileShare.Read);
                         using OlmStorage OLM = OlmStorage.FromStream(stream);
 
-                        foreach (var node in data.Nodes)
+                        foreach (var node in rootNode.Nodes)
                         {
                             IsCountVisible = true;
                             OlmFolder srcFolder = OLM.GetFolder(node.Name, false);
