@@ -132,8 +132,7 @@ namespace DorneRex.ViewModels
             {
                 if (node.IsChecked)
                 {
-                    var messageInfos = srcFolder.EnumerateMessages();
-                    foreach (OlmMessageInfo messageInfo in messageInfos)
+                    foreach (OlmMessageInfo messageInfo in srcFolder.EnumerateMessages())
                     {
                         // Cancellation is checked once per message, so StopCommand takes effect
                         // before the next message is extracted, not in the middle of one.
