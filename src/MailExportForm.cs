@@ -42,7 +42,7 @@ public sealed partial class MailExportForm : Form
     private bool singlePst;
 
     //for thread
-    private Thread thrd;
+    private Thread conversionThread;
 
     // Exchange API
     private IEWSClient exchangeClientAPI;
@@ -176,8 +176,8 @@ public sealed partial class MailExportForm : Form
     /// </summary>
     private void OnFormLoad(object sender, EventArgs e)
     {
-        this.thrd = new Thread(new ThreadStart(this.ConvertEmails));
-        this.thrd.Start();
+        this.conversionThread = new Thread(new ThreadStart(this.ConvertEmails));
+        this.conversionThread.Start();
     }
 
     /// <summary>
@@ -187,12 +187,12 @@ public sealed partial class MailExportForm : Form
     {
         bool isOnline = e.IsAvailable;
         // Only a suspended conversion is resumed, and only a running one is paused.
-        if (isOnline ? (this.thrd.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) == 0 : !this.thrd.IsAlive)
+        if (isOnline ? (this.conversionThread.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) == 0 : !this.conversionThread.IsAlive)
             return;
         if (isOnline)
         {
             this.Invoke(new MethodInvoker(this.RunBtnClick));
-            this.thrd.Resume();
+            this.conversionThread.Resume();
             if (this.enableLog == true)
             {
                 lock (this.logLock)
@@ -215,7 +215,7 @@ public sealed partial class MailExportForm : Form
             }
             // Paused after the log is written, as the Pause button does, so that the thread is not
             // paused while it holds the log.
-            this.thrd.Suspend();
+            this.conversionThread.Suspend();
 
             MessageBox.Show("Network Unavailable !!! Converison will continue when Network is available.", "Network", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
@@ -2624,12 +2624,12 @@ public sealed partial class MailExportForm : Form
     // Aborts the running conversion
     private void CancelButton_Click(object sender, EventArgs e)
     {
-        if (this.thrd != null && (this.thrd.ThreadState & ~(System.Threading.ThreadState.WaitSleepJoin | System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) == System.Threading.ThreadState.Running)
+        if (this.conversionThread != null && (this.conversionThread.ThreadState & ~(System.Threading.ThreadState.WaitSleepJoin | System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) == System.Threading.ThreadState.Running)
         {
             // A paused conversion is resumed first, so that the abort reaches it.
-            if ((this.thrd.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) != 0)
-                this.thrd.Resume();
-            this.thrd.Abort();
+            if ((this.conversionThread.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) != 0)
+                this.conversionThread.Resume();
+            this.conversionThread.Abort();
             if (this.enableLog == true)
             {
                 lock (this.logLock)
@@ -2659,12 +2659,12 @@ public sealed partial class MailExportForm : Form
             }
 
             this.stopButton.Text = "Run Conversion";
-            this.thrd.Suspend();
+            this.conversionThread.Suspend();
         }
         else
         {
             // Resumed before the log is written: the thread may have been paused holding the log.
-            this.thrd.Resume();
+            this.conversionThread.Resume();
             if (this.enableLog == true)
             {
                 lock (this.logLock)
