@@ -57,7 +57,7 @@ public sealed partial class MailExportForm : Form
     private bool isChecked = false;
 
     //Pro-Bar variable
-    private int progrssBarMax = 0;
+    private int progressBarMax = 0;
     public bool SettingsRequested = false;
 
     //invalid character used to replace
@@ -282,7 +282,7 @@ public sealed partial class MailExportForm : Form
 
                             this.Invoke(new MethodInvoker(this.OnSplitStart));
                             long filesize = (long)(this.splitPstFormat == StringDecoder.DecryptString(592803077) ? this.splitValue * 1000000L : this.splitValue * 1000000000L);
-                            this.progrssBarMax = (int)(tempFileSize / filesize);
+                            this.progressBarMax = (int)(tempFileSize / filesize);
                             pst.StorageProcessed += new StorageProcessedEventHandler(this.Pst_StorageProcessed);
                             pst.ItemMoved += new ItemMovedEventHandler(this.Pst_ItemMoved);
                             pst.SplitInto(filesize, this.pstFilePath + "\\");
@@ -357,7 +357,7 @@ public sealed partial class MailExportForm : Form
 
                                     this.Invoke(new MethodInvoker(nodeContext.ShowSplitStart));
                                     long filesize = (long)(this.splitPstFormat == StringDecoder.DecryptString(592803077) ? this.splitValue * 1000000L : this.splitValue * 1000000000L);
-                                    this.progrssBarMax = (int)(tempFileSize / filesize);
+                                    this.progressBarMax = (int)(tempFileSize / filesize);
                                     pst.StorageProcessed += new StorageProcessedEventHandler(this.Pst_StorageProcessed);
                                     pst.ItemMoved += new ItemMovedEventHandler(this.Pst_ItemMoved);
                                     pst.SplitInto(filesize, this.pstFilePath + "\\");
@@ -2796,7 +2796,7 @@ public sealed partial class MailExportForm : Form
     {
         this.label2.Text = StringDecoder.DecryptString(592791791);
         this.progressBar.Value = 0;
-        this.progressBar.Maximum = this.progrssBarMax;
+        this.progressBar.Maximum = this.progressBarMax;
     }
 
     private void OnSplitEnd()

@@ -13,7 +13,7 @@ public sealed partial class MailExportForm
         {
             this.Owner.label2.Text = StringDecoder.DecryptString(592791791) + Path.GetFileNameWithoutExtension(this.Node.Name);
             this.Owner.progressBar.Value = 0;
-            this.Owner.progressBar.Maximum = this.Owner.progrssBarMax;
+            this.Owner.progressBar.Maximum = this.Owner.progressBarMax;
         }
     }
 
