@@ -1118,35 +1118,35 @@ public sealed partial class MailExportForm : Form
 
                     try
                     {
-                        MapiCalendar oapiCal = new MapiCalendar();
+                        MapiCalendar mapiCalendar = new MapiCalendar();
                         if (tempOlmFolder.Name.Contains(StringDecoder.DecryptString(592791106)))
                         {
-                            oapiCal = (MapiCalendar)message.ToMapiMessageItem();
+                            mapiCalendar = (MapiCalendar)message.ToMapiMessageItem();
 
-                            MapiCalendar oscalthree = (MapiCalendar)message.ToMapiMessageItem();
+                            MapiCalendar mapiCal = (MapiCalendar)message.ToMapiMessageItem();
                             MemoryStream calendarStream = new MemoryStream();
-                            oscalthree.Save(calendarStream, AppointmentSaveFormat.Msg);
+                            mapiCal.Save(calendarStream, AppointmentSaveFormat.Msg);
                             mailMessage = MailMessage.Load(calendarStream);
                         }
                         else if (tempOlmFolder.Name.Contains(StringDecoder.DecryptString(592791077)) || tempOlmFolder.Name.Contains(StringDecoder.DecryptString(592803987)))
                         {
-                            MapiContact cle = (MapiContact)message.ToMapiMessageItem();
+                            MapiContact mapiContact = (MapiContact)message.ToMapiMessageItem();
                             MemoryStream contactStream = new MemoryStream();
-                            cle.Save(contactStream, ContactSaveFormat.Msg);
+                            mapiContact.Save(contactStream, ContactSaveFormat.Msg);
                             mailMessage = MailMessage.Load(contactStream);
                         }
                         else if (tempOlmFolder.Name.Contains(StringDecoder.DecryptString(592791321)))
                         {
-                            MapiJournal oik = (MapiJournal)message.ToMapiMessageItem();
+                            MapiJournal mapiJournal = (MapiJournal)message.ToMapiMessageItem();
                             MemoryStream journalStream = new MemoryStream();
-                            oik.Save(journalStream);
+                            mapiJournal.Save(journalStream);
                             mailMessage = MailMessage.Load(journalStream);
                         }
                         else if (tempOlmFolder.Name.Contains(StringDecoder.DecryptString(592791339)))
                         {
-                            MapiNote onm = (MapiNote)message.ToMapiMessageItem();
+                            MapiNote mapiNote = (MapiNote)message.ToMapiMessageItem();
                             MemoryStream noteStream = new MemoryStream();
-                            onm.Save(noteStream, NoteSaveFormat.Msg);
+                            mapiNote.Save(noteStream, NoteSaveFormat.Msg);
                             mailMessage = MailMessage.Load(noteStream);
                         }
                         else if (tempOlmFolder.Name.Contains(StringDecoder.DecryptString(592791352)))
@@ -1162,7 +1162,7 @@ public sealed partial class MailExportForm : Form
                         {
                             if (this.dateFilter == true)
                             {
-                                if (oapiCal.EndDate.Date >= this.fromDate.Date && oapiCal.EndDate.Date <= this.toDate.Date)
+                                if (mapiCalendar.EndDate.Date >= this.fromDate.Date && mapiCalendar.EndDate.Date <= this.toDate.Date)
                                 {
                                     this.exchangeClientAPI.AppendMessage(newFolderInfo.Uri, mailMessage);
                                 }
@@ -1428,23 +1428,23 @@ public sealed partial class MailExportForm : Form
                         }
                         else if (pstFolder.ContainerClass == StringDecoder.DecryptString(592791543))
                         {
-                            MapiContact cle = (MapiContact)message.ToMapiMessageItem();
+                            MapiContact mapiContact = (MapiContact)message.ToMapiMessageItem();
                             MemoryStream contactStream = new MemoryStream();
-                            cle.Save(contactStream, ContactSaveFormat.Msg);
+                            mapiContact.Save(contactStream, ContactSaveFormat.Msg);
                             mailMessage = MailMessage.Load(contactStream);
                         }
                         else if (pstFolder.ContainerClass == StringDecoder.DecryptString(592791503))
                         {
-                            MapiJournal oik = (MapiJournal)message.ToMapiMessageItem();
+                            MapiJournal mapiJournal = (MapiJournal)message.ToMapiMessageItem();
                             MemoryStream journalStream = new MemoryStream();
-                            oik.Save(journalStream);
+                            mapiJournal.Save(journalStream);
                             mailMessage = MailMessage.Load(journalStream);
                         }
                         else if (pstFolder.ContainerClass == StringDecoder.DecryptString(592790533))
                         {
-                            MapiNote onm = (MapiNote)message.ToMapiMessageItem();
+                            MapiNote mapiNote = (MapiNote)message.ToMapiMessageItem();
                             MemoryStream noteStream = new MemoryStream();
-                            onm.Save(noteStream, NoteSaveFormat.Msg);
+                            mapiNote.Save(noteStream, NoteSaveFormat.Msg);
                             mailMessage = MailMessage.Load(noteStream);
                         }
                         else if (pstFolder.ContainerClass == StringDecoder.DecryptString(592790558))
