@@ -949,11 +949,11 @@ public sealed partial class MailExportForm : Form
     }
 
     // Uploads the calendar items of an OLM folder and its subfolders to the Exchange mailbox
-    private void UploadCalendarFolder(OlmFolder folderNode, string mboxFile, ExchangeFolderInfo parentFolderInfo, OlmStorage olmfile)
+    private void UploadCalendarFolder(OlmFolder folderItem, string mailBoxName, ExchangeFolderInfo parentFolderInfo, OlmStorage olmfile)
     {
         ExchangeFolderContext folderContext = new ExchangeFolderContext();
         folderContext.Owner = this;
-        folderContext.Folder = folderNode;
+        folderContext.Folder = folderItem;
         try
         {
             ExchangeTargetContext targetContext = new ExchangeTargetContext();
@@ -979,8 +979,8 @@ public sealed partial class MailExportForm : Form
                         if (!this.exchangeClientAPI.FolderExists(this.exchangeClientAPI.MailboxInfo.RootUri, this.exchangeEmailId, out tempInfo))
                             tempInfo = this.exchangeClientAPI.CreateFolder(this.exchangeClientAPI.MailboxInfo.RootUri, this.exchangeEmailId);
 
-                        if (!this.exchangeClientAPI.FolderExists(tempInfo.Uri, mboxFile, out tempInfo2))
-                            tempInfo2 = this.exchangeClientAPI.CreateFolder(tempInfo.Uri, mboxFile);
+                        if (!this.exchangeClientAPI.FolderExists(tempInfo.Uri, mailBoxName, out tempInfo2))
+                            tempInfo2 = this.exchangeClientAPI.CreateFolder(tempInfo.Uri, mailBoxName);
 
                         if (!this.exchangeClientAPI.FolderExists(tempInfo2.Uri, "Calendar", out folderInfo))
                             folderInfo = this.exchangeClientAPI.CreateFolder(tempInfo2.Uri, "Calendar");
@@ -996,8 +996,8 @@ public sealed partial class MailExportForm : Form
                         {
                             ExchangeFolderInfo tempInfo2 = new ExchangeFolderInfo();
 
-                            if (!this.exchangeClientAPI.FolderExists(tempInfo.Uri, mboxFile, out tempInfo2))
-                                tempInfo2 = this.exchangeClientAPI.CreateFolder(tempInfo.Uri, mboxFile);
+                            if (!this.exchangeClientAPI.FolderExists(tempInfo.Uri, mailBoxName, out tempInfo2))
+                                tempInfo2 = this.exchangeClientAPI.CreateFolder(tempInfo.Uri, mailBoxName);
 
                             if (!this.exchangeClientAPI.FolderExists(tempInfo2.Uri, "Calendar", out folderInfo))
                                 folderInfo = this.exchangeClientAPI.CreateFolder(tempInfo2.Uri, "Calendar");
@@ -1014,8 +1014,8 @@ public sealed partial class MailExportForm : Form
                             if (!this.exchangeClientAPI.FolderExists(tempInfo.Uri, this.exchangeEmailId, out tempInfo2))
                                 tempInfo2 = this.exchangeClientAPI.CreateFolder(tempInfo.Uri, this.exchangeEmailId);
 
-                            if (!this.exchangeClientAPI.FolderExists(tempInfo2.Uri, mboxFile, out tempInfo3))
-                                tempInfo3 = this.exchangeClientAPI.CreateFolder(tempInfo2.Uri, mboxFile);
+                            if (!this.exchangeClientAPI.FolderExists(tempInfo2.Uri, mailBoxName, out tempInfo3))
+                                tempInfo3 = this.exchangeClientAPI.CreateFolder(tempInfo2.Uri, mailBoxName);
 
                             if (!this.exchangeClientAPI.FolderExists(tempInfo3.Uri, "Calendar", out folderInfo))
                                 folderInfo = this.exchangeClientAPI.CreateFolder(tempInfo3.Uri, "Calendar");
@@ -1071,7 +1071,7 @@ public sealed partial class MailExportForm : Form
             {
                 foreach (OlmFolder subFolder in targetContext.Context.Folder.SubFolders)
                 {
-                    this.UploadCalendarFolder(subFolder, mboxFile, folderInfo, olmfile);
+                    this.UploadCalendarFolder(subFolder, mailBoxName, folderInfo, olmfile);
                 }
             }
         }
