@@ -1081,7 +1081,7 @@ public sealed partial class MailExportForm : Form
     }
 
     // Uploads the items of a checked tree node to the given Exchange folder
-    private void UploadFolderToExchange(OlmFolder olmFolder2, TreeNode folderNode, ExchangeFolderInfo outfolderInfo, OlmStorage olmFile)
+    private void UploadFolderToExchange(OlmFolder rootFolder, TreeNode folderNode, ExchangeFolderInfo outfolderInfo, OlmStorage olmFile)
     {
         if (folderNode.Checked == true)
         {
@@ -1214,7 +1214,7 @@ public sealed partial class MailExportForm : Form
                     {
                         foreach (TreeNode tempfolder in folderNode.Nodes)
                         {
-                            this.UploadFolderToExchange(olmFolder2, tempfolder, newFolderInfo, olmFile);
+                            this.UploadFolderToExchange(rootFolder, tempfolder, newFolderInfo, olmFile);
                         }
                     }
                 }
@@ -1233,7 +1233,7 @@ public sealed partial class MailExportForm : Form
                 {
                     foreach (TreeNode tempfolder in folderNode.Nodes)
                     {
-                        this.UploadFolderToExchange(olmFolder2, tempfolder, outfolderInfo, olmFile);
+                        this.UploadFolderToExchange(rootFolder, tempfolder, outfolderInfo, olmFile);
                     }
                 }
             }
