@@ -191,7 +191,7 @@ public sealed partial class MailExportForm : Form
             return;
         if (isOnline)
         {
-            this.Invoke(new MethodInvoker(this.RunBtnClick));
+            this.Invoke(new MethodInvoker(this.ShowConversionRunning));
             this.conversionThread.Resume();
             if (this.enableLog == true)
             {
@@ -204,7 +204,7 @@ public sealed partial class MailExportForm : Form
         }
         else
         {
-            this.Invoke(new MethodInvoker(this.PauseBtnClick));
+            this.Invoke(new MethodInvoker(this.ShowConversionPaused));
             if (this.enableLog == true)
             {
                 lock (this.logLock)
@@ -2782,12 +2782,12 @@ public sealed partial class MailExportForm : Form
         this.PerformLayout();
     }
 
-    private void RunBtnClick()
+    private void ShowConversionRunning()
     {
         this.stopButton.Text = "Pause Conversion";
     }
 
-    private void PauseBtnClick()
+    private void ShowConversionPaused()
     {
         this.stopButton.Text = "Run Conversion";
     }
