@@ -1974,13 +1974,13 @@ public sealed partial class MailExportForm : Form
         if (folderNode.Checked == true)
         {
             string subfolderName = folderNode.ToolTipText;
-            string eachMailItem = mboxFile + "\\" + subfolderName;
+            string folderPath = mboxFile + "\\" + subfolderName;
             OlmFolder tempOlmFolder = (OlmFolder)folderNode.Tag;
             try
             {
                 int count = 0;
                 this.Invoke(new MethodInvoker(delegate { this.label2.Text = StringDecoder.DecryptString(592790480) + subfolderName + StringDecoder.DecryptString(592790443); }));
-                Directory.CreateDirectory(eachMailItem);
+                Directory.CreateDirectory(folderPath);
                 this.Invoke(new MethodInvoker(delegate
                 {
                     this.progressBar.Maximum = this.isTrial && tempOlmFolder.MessageCount > 20 ? 20 : tempOlmFolder.MessageCount;
@@ -1990,19 +1990,19 @@ public sealed partial class MailExportForm : Form
 
                 if ((subfolderName == "Calendar") || (subfolderName == StringDecoder.DecryptString(592792363)))
                 {
-                    this.SaveCalendarItems(tempOlmFolder, eachMailItem, olmFile);
+                    this.SaveCalendarItems(tempOlmFolder, folderPath, olmFile);
                 }
                 else if (subfolderName == StringDecoder.DecryptString(592804153))
                 {
-                    this.SaveCalendarItems(tempOlmFolder, eachMailItem, olmFile);
+                    this.SaveCalendarItems(tempOlmFolder, folderPath, olmFile);
                 }
                 else if (subfolderName.Contains(StringDecoder.DecryptString(592804150)))
                 {
-                    this.SaveCalendarItems(tempOlmFolder, eachMailItem, olmFile);
+                    this.SaveCalendarItems(tempOlmFolder, folderPath, olmFile);
                 }
                 else if (subfolderName.Contains("Contacts"))
                 {
-                    this.SaveContactFolder(tempOlmFolder, eachMailItem, olmFile);
+                    this.SaveContactFolder(tempOlmFolder, folderPath, olmFile);
                 }
                 else
                 {
@@ -2020,12 +2020,12 @@ public sealed partial class MailExportForm : Form
                             {
                                 if (message.DeliveryTime.Date >= this.fromDate.Date && message.DeliveryTime.Date <= this.toDate.Date)
                                 {
-                                    this.WriteToMboxFormat(message, eachMailItem);
+                                    this.WriteToMboxFormat(message, folderPath);
                                 }
                             }
                             else
                             {
-                                this.WriteToMboxFormat(message, eachMailItem);
+                                this.WriteToMboxFormat(message, folderPath);
                             }
 
                             this.Invoke(new MethodInvoker(this.IncrementProgressBar));
@@ -2056,7 +2056,7 @@ public sealed partial class MailExportForm : Form
                     {
                         foreach (TreeNode tempfolder in folderNode.Nodes)
                         {
-                            this.ExportMessages(olmFile, tempfolder, eachMailItem);
+                            this.ExportMessages(olmFile, tempfolder, folderPath);
                         }
                     }
                 }
