@@ -500,8 +500,7 @@ public sealed partial class MailExportForm : Form
                                             OlmStorage olmFile = new OlmStorage(subNode.Name);
                                             try
                                             {
-                                                OlmFolder tempOlmFolder = (OlmFolder)rootNode.Tag;
-                                                this.UploadFolderToExchange(tempOlmFolder, subNode, innerFolderInfo, olmFile);
+                                                this.UploadFolderToExchange((OlmFolder)rootNode.Tag, subNode, innerFolderInfo, olmFile);
                                             }
                                             finally
                                             {
@@ -542,8 +541,7 @@ public sealed partial class MailExportForm : Form
                                                 OlmStorage olmFile = new OlmStorage(subNode.Name);
                                                 try
                                                 {
-                                                    OlmFolder tempOlmFolder = (OlmFolder)rootNode.Tag;
-                                                    this.UploadFolderToExchange(tempOlmFolder, subNode, outerFolderInfo, olmFile);
+                                                    this.UploadFolderToExchange((OlmFolder)rootNode.Tag, subNode, outerFolderInfo, olmFile);
                                                 }
                                                 finally
                                                 {
@@ -596,8 +594,7 @@ public sealed partial class MailExportForm : Form
                                                 OlmStorage olmFile = new OlmStorage(subNode.Name);
                                                 try
                                                 {
-                                                    OlmFolder tempOlmFolder = (OlmFolder)rootNode.Tag;
-                                                    this.UploadFolderToExchange(tempOlmFolder, subNode, subFolderInfo, olmFile);
+                                                    this.UploadFolderToExchange((OlmFolder)rootNode.Tag, subNode, subFolderInfo, olmFile);
                                                 }
                                                 finally
                                                 {
