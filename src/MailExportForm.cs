@@ -2017,12 +2017,12 @@ public sealed partial class MailExportForm : Form
                             {
                                 if (message.DeliveryTime.Date >= this.fromDate.Date && message.DeliveryTime.Date <= this.toDate.Date)
                                 {
-                                    this.WriteToMboxFormat(message, folderPath);
+                                    this.SaveMessageByNameFormat(message, folderPath);
                                 }
                             }
                             else
                             {
-                                this.WriteToMboxFormat(message, folderPath);
+                                this.SaveMessageByNameFormat(message, folderPath);
                             }
 
                             this.Invoke(new MethodInvoker(this.IncrementProgressBar));
@@ -2298,7 +2298,7 @@ public sealed partial class MailExportForm : Form
     }
 
     // Builds the file name of a message from the chosen naming format and saves it
-    private void WriteToMboxFormat(MapiMessage message, string mboxFile)
+    private void SaveMessageByNameFormat(MapiMessage message, string mboxFile)
     {
         string subject = message.Subject;
         if (subject == string.Empty || subject == null)
