@@ -672,20 +672,20 @@ public sealed partial class MailExportForm : Form
         }
         else if (this.saveType == StringDecoder.DecryptString(592795851))
         {
-            string vcfolder = string.Empty;
+            string csvFolder = string.Empty;
             foreach (TreeNode rootNode in this.treeViewFolders.Nodes[0].Nodes)
             {
                 OlmStorage olmFile = new OlmStorage(rootNode.Name);
                 try
                 {
-                    vcfolder = this.pstFilePath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
-                    Directory.CreateDirectory(vcfolder);
+                    csvFolder = this.pstFilePath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
+                    Directory.CreateDirectory(csvFolder);
 
                     foreach (OlmFolder folderItem in olmFile.FolderHierarchy)
                     {
                         if (folderItem.Name.Contains(StringDecoder.DecryptString(592791077)) || folderItem.Name.Contains(StringDecoder.DecryptString(592791095)))
                         {
-                            this.SaveContactsAsCsv(folderItem, vcfolder, olmFile);
+                            this.SaveContactsAsCsv(folderItem, csvFolder, olmFile);
                         }
                     }
                 }
