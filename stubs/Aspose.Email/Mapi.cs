@@ -1,6 +1,7 @@
 // Stand-in for the MAPI item model of the commercial Aspose.Email library (not served): the
 // message, its recipients and attachments, and the contact, appointment, task, journal and note
-// items, with the members this project calls. Saving hands on to MimeKit and MsgKit (Formats.cs).
+// items, with the members this project calls. Saving hands on to MimeKit and MsgKit
+// (MailMessage.cs, TextFormats.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
