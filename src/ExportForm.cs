@@ -122,8 +122,8 @@ public sealed class ExportForm : Form
 
     private void convert_btn_Click(object sender, EventArgs e)
     {
-        // hasCheckedNode is reset before the scan so that a result from an earlier click cannot satisfy
-        // this one.
+        // hasCheckedNode is reset before the scan so that a result from an earlier click cannot
+        // satisfy this one.
         this.hasCheckedNode = false;
         this.check_node(this.treeView_SourceOlmOl.Nodes[0]);
         if (!this.hasCheckedNode)
@@ -360,8 +360,8 @@ public sealed class ExportForm : Form
     }
 
     /// <summary>
-    /// Sets hasCheckedNode when any node in the subtree is checked. It stops descending at the first
-    /// checked node, since that is enough to allow the export.
+    /// Sets hasCheckedNode when any node in the subtree is checked. It stops descending at the
+    /// first checked node, since that is enough to allow the export.
     /// </summary>
     private void check_node(TreeNode t)
     {
