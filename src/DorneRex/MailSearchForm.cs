@@ -833,6 +833,18 @@ namespace DorneRex
         {
             this.onlyReadCheckBox.Checked = (!this.onlyUnreadCheckBox.Checked && this.onlyReadCheckBox.Checked);
         }
+        /// <summary>
+        /// A search that still runs stops with the form: its updates would call a form that is
+        /// gone.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            if (this.searchThread != null && this.searchThread.IsAlive)
+            {
+                this.searchThread.Abort();
+            }
+            base.OnFormClosed(e);
+        }
         protected override void Dispose(bool disposing)
         {
             if (disposing && this.components != null)

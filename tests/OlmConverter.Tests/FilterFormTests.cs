@@ -153,6 +153,14 @@ namespace OlmConverter.Tests
                 Application.DoEvents();
                 Assert.Equal(6, list.Items.Count);
                 Assert.Equal(shown + 1, ui.Shown.Count);
+
+                // Closing the form stops a search that still runs, which would go on calling the
+                // closed form and end the program.
+                Ui.Click(form, Filter);
+                form.Close();
+                Thread.Sleep(300);
+                Application.DoEvents();
+                Assert.Equal(shown + 1, ui.Shown.Count);
             }
         }
 
