@@ -2693,6 +2693,20 @@ public sealed partial class MailExportForm : Form
         }
     }
 
+    // Closing the window stops a conversion that still runs, as Cancel does: its updates would call
+    // a window that is gone.
+    protected override void OnFormClosed(FormClosedEventArgs e)
+    {
+        if (this.conversionThread != null && this.conversionThread.IsAlive)
+        {
+            if ((this.conversionThread.ThreadState & (System.Threading.ThreadState.Suspended | System.Threading.ThreadState.SuspendRequested)) != 0)
+                this.conversionThread.Resume();
+            this.conversionThread.Abort();
+        }
+
+        base.OnFormClosed(e);
+    }
+
     protected override void Dispose(bool disposing)
     {
         NetworkChange.NetworkAvailabilityChanged -= new NetworkAvailabilityChangedEventHandler(NetworkCheck);

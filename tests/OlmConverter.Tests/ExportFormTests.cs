@@ -331,16 +331,24 @@ namespace OlmConverter.Tests
             }
         }
 
-        [Fact]
-        public void RunningConversionPausesResumesAndCancels()
+        /// <summary>A new temp folder with an archive of 1000 messages in its Inbox, as "big.olm".</summary>
+        private static string Big(out string dir)
         {
-            string dir = OlmArchiveBuilder.NewTempFolder();
+            dir = OlmArchiveBuilder.NewTempFolder();
             OlmArchiveBuilder builder = new OlmArchiveBuilder();
             for (int i = 0; i < 1000; i++)
             {
                 builder.Mail("Inbox", "Message " + i, "Bob", "bob@example.org", "Body " + i);
             }
 
+            return builder.Save(Path.Combine(dir, "big.olm"));
+        }
+
+        [Fact]
+        public void RunningConversionPausesResumesAndCancels()
+        {
+            string dir;
+            string big = Big(out dir);
             string inbox = Path.Combine(dir, "out592796563", "big", "Inbox");
             Func<int> count = () => Directory.Exists(inbox) ? Directory.GetFiles(inbox).Length : 0;
             using (Ui ui = new Ui().On<MailExportForm>(f =>
@@ -363,7 +371,7 @@ namespace OlmConverter.Tests
                     stop.PerformClick();
                 }
             }))
-            using (ExportForm form = Open(Ui.Tree(builder.Save(Path.Combine(dir, "big.olm"))), false, Path.Combine(dir, "out"), Eml))
+            using (ExportForm form = Open(Ui.Tree(big), false, Path.Combine(dir, "out"), Eml))
             {
                 Ui.Find<CheckBox>(form, Log).Checked = true;
                 Ui.Find<TextBox>(form, LogFolder).Text = dir;
@@ -377,6 +385,30 @@ namespace OlmConverter.Tests
                 Assert.Contains(" Conversion Paused", log);
                 Assert.Contains(" Conversion Resumed", log);
                 Assert.Contains(" Conversion Aborted.", log);
+            }
+        }
+
+        [Fact]
+        public void ClosingTheWindowStopsTheRunningConversion()
+        {
+            string dir;
+            string big = Big(out dir);
+            string inbox = Path.Combine(dir, "out592796563", "big", "Inbox");
+            Func<int> count = () => Directory.Exists(inbox) ? Directory.GetFiles(inbox).Length : 0;
+            using (Ui ui = new Ui().On<MailExportForm>(f =>
+            {
+                Ui.WaitFor(() => count() > 0);
+                f.Close();
+            }))
+            using (ExportForm form = Open(Ui.Tree(big), false, Path.Combine(dir, "out"), Eml))
+            {
+                Ui.Click(form, Convert);
+                Assert.Equal(new[] { "MailExportForm" }, ui.Shown);
+                int closed = count();
+                Thread.Sleep(300);
+                Application.DoEvents();
+                Assert.Equal(closed, count());
+                Assert.InRange(closed, 1, 999);
             }
         }
 
