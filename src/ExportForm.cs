@@ -206,6 +206,7 @@ public sealed class ExportForm : Form
             {
                 task = new MailExportForm(this.treeView_SourceOlmOl, dest_folder_path, StringDecoder.DecryptString(592796590), pstOptions.SplitSize(), pstOptions.SplitUnit(), date_range.Checked, dateTimePicker1.Value, dateTimePicker2.Value, folder_type, pstOptions.OnePst(), check_log.Checked, log_path_text.Text, pstOptions.SplitPst(), GetKeepFolderStructure());
             }
+            pstOptions.Dispose();
         }
         else
         {
@@ -237,7 +238,9 @@ public sealed class ExportForm : Form
                             }
                         }
                     }
+                    logOnDialog.Dispose();
                 }
+                uploadOptions.Dispose();
             }
             else
             {
@@ -266,7 +269,9 @@ public sealed class ExportForm : Form
                                 }
                             }
                         }
+                        logOnDialog.Dispose();
                     }
+                    uploadOptions.Dispose();
                 }
                 else
                 {
@@ -356,6 +361,9 @@ public sealed class ExportForm : Form
                 MessageBox.Show(StringDecoder.DecryptString(592795885), StringDecoder.DecryptString(592802911), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
+        // A form shown modally is not disposed when it closes.
+        if (task != null)
+            task.Dispose();
         this.button2.Enabled = true;
     }
 
