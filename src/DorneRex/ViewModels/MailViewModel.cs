@@ -260,10 +260,10 @@ public partial class MailViewModel : ViewModelBase
     public async Task PopulateTree(string pstFilePath)
     {
         var folders = await _pstDataService.GetEmailFoldersAsync(pstFilePath);
-        // PopulateTreeAsync may return null; the first child of the root is selected only when one
-        // exists.
+        // PopulateTreeAsync may return null, and then nothing is added; the first child of the root
+        // is selected only when one exists.
         var rootNode = await PSTHelper.PopulateTreeAsync(pstFilePath, folders); 
-        Nodes.Add(rootNode!);
+        if (rootNode is not null) Nodes.Add(rootNode);
         if (rootNode?.Nodes.Count > 0)
             SelectedNode = rootNode.Nodes[0];
     }
