@@ -2404,45 +2404,45 @@ public sealed partial class MailExportForm : Form
         return name;
     }
 
-    private string GetUniqueFileName(string fileName, string extension)
+    private string GetUniqueFileName(string filePath, string extension)
     {
-        if (File.Exists(fileName))
+        if (File.Exists(filePath))
         {
-            string Folder = Path.GetDirectoryName(fileName);
-            string FileName = Path.GetFileNameWithoutExtension(fileName);
-            string Extension = string.Empty;
+            string directoryName = Path.GetDirectoryName(filePath);
+            string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(filePath);
+            string fileExtension = string.Empty;
             if (extension == string.Empty)
             {
-                Extension = Path.GetExtension(fileName);
+                fileExtension = Path.GetExtension(filePath);
             }
             else
             {
-                Extension = extension;
+                fileExtension = extension;
             }
 
             int counter = 0;
 
             Regex regex = new Regex(StringDecoder.DecryptString(592798669));
-            Match match = regex.Match(FileName);
-            string browserComplaint = StringDecoder.DecryptString(592805472);
+            Match match = regex.Match(fileNameWithoutExtension);
+            string separator = StringDecoder.DecryptString(592805472);
 
             if (match.Success)
             {
-                browserComplaint = string.Empty;
-                string firstPortion = match.Groups[1].Captures[0].Value;
-                counter = int.Parse(firstPortion);
-                FileName = FileName.Replace(StringDecoder.DecryptString(592798681) + firstPortion + StringDecoder.DecryptString(592803932), string.Empty);
+                separator = string.Empty;
+                string counterText = match.Groups[1].Captures[0].Value;
+                counter = int.Parse(counterText);
+                fileNameWithoutExtension = fileNameWithoutExtension.Replace(StringDecoder.DecryptString(592798681) + counterText + StringDecoder.DecryptString(592803932), string.Empty);
             }
 
             do
             {
                 counter++;
-                fileName = Path.Combine(Folder, string.Format(StringDecoder.DecryptString(592798689), FileName, counter, Extension, browserComplaint));
+                filePath = Path.Combine(directoryName, string.Format(StringDecoder.DecryptString(592798689), fileNameWithoutExtension, counter, fileExtension, separator));
             }
-            while (File.Exists(fileName));
+            while (File.Exists(filePath));
         }
 
-        return fileName;
+        return filePath;
     }
 
     // Creates the contacts of an OLM folder and its subfolders in the Exchange mailbox
