@@ -523,7 +523,6 @@ public sealed partial class MailExportForm : Form
                         try
                         {
                             ExchangeFolderInfo outerFolderInfo = this.exchangeClientAPI.GetFolderInfo("inbox");
-                            ExchangeFolderInfo innerFolderInfo = new ExchangeFolderInfo();
                             if (outerFolderInfo != null)
                             {
                                 foreach (TreeNode rootNode in this.treeViewFolders.Nodes[0].Nodes)
