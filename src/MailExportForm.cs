@@ -395,20 +395,20 @@ public sealed partial class MailExportForm : Form
             {
                 foreach (TreeNode rootNode in this.treeViewFolders.Nodes[0].Nodes)
                 {
-                    OlmStorage olmFolder = new OlmStorage(rootNode.Name);
+                    OlmStorage olmFile = new OlmStorage(rootNode.Name);
                     try
                     {
-                        foreach (OlmFolder folderItem in olmFolder.FolderHierarchy)
+                        foreach (OlmFolder folderItem in olmFile.FolderHierarchy)
                         {
                             if (folderItem.Name.Contains(StringDecoder.DecryptString(592791077)) || folderItem.Name.Contains(StringDecoder.DecryptString(592791095)))
                             {
-                                this.UploadContactsFolder(folderItem, rootNode.Text, olmFolder);
+                                this.UploadContactsFolder(folderItem, rootNode.Text, olmFile);
                             }
                         }
                     }
                     finally
                     {
-                        olmFolder.Dispose();
+                        olmFile.Dispose();
                     }
                 }
             }
@@ -417,20 +417,20 @@ public sealed partial class MailExportForm : Form
             {
                 foreach (TreeNode rootNode in this.treeViewFolders.Nodes[0].Nodes)
                 {
-                    OlmStorage olmFolder = new OlmStorage(rootNode.Name);
+                    OlmStorage olmFile = new OlmStorage(rootNode.Name);
                     try
                     {
-                        foreach (OlmFolder folderItem in olmFolder.FolderHierarchy)
+                        foreach (OlmFolder folderItem in olmFile.FolderHierarchy)
                         {
                             if (folderItem.Name.Contains(StringDecoder.DecryptString(592791106)))
                             {
-                                this.UploadCalendarFolder(folderItem, rootNode.Text, null, olmFolder);
+                                this.UploadCalendarFolder(folderItem, rootNode.Text, null, olmFile);
                             }
                         }
                     }
                     finally
                     {
-                        olmFolder.Dispose();
+                        olmFile.Dispose();
                     }
                 }
             }
