@@ -253,11 +253,11 @@ public sealed partial class MailExportForm : Form
                             try
                             {
                                 tempFileSize = tempFileSize + new FileInfo(rootNode.Name).Length;
-                                FolderInfo folderName = pst.RootFolder.AddSubFolder(Path.GetFileNameWithoutExtension(rootNode.Name));
+                                FolderInfo archiveFolder = pst.RootFolder.AddSubFolder(Path.GetFileNameWithoutExtension(rootNode.Name));
 
                                 foreach (TreeNode subNode in rootNode.Nodes)
                                 {
-                                    this.ParseOlmToPst(olmFile, pst, subNode, folderName);
+                                    this.ParseOlmToPst(olmFile, pst, subNode, archiveFolder);
                                 }
                             }
                             finally
