@@ -1806,17 +1806,17 @@ public sealed partial class MailExportForm : Form
                         break;
 
                     MapiCalendar mapiCalendar = (MapiCalendar)message.ToMapiMessageItem();
-                    string calendarFolder = mapiCalendar.Subject;
+                    string subject = mapiCalendar.Subject;
 
-                    if (calendarFolder == string.Empty || calendarFolder == null)
-                        calendarFolder = "NoNameAvailable";
+                    if (subject == string.Empty || subject == null)
+                        subject = "NoNameAvailable";
                     else
                         foreach (char c in this.illegalCharacters)
                         {
-                            calendarFolder = calendarFolder.Replace(c, '-');
+                            subject = subject.Replace(c, '-');
                         }
 
-                    mapiCalendar.Save(this.GetUniqueFileName(mboxFile + "\\" + calendarFolder + StringDecoder.DecryptString(592797707), StringDecoder.DecryptString(592797707)), AppointmentSaveFormat.Ics);
+                    mapiCalendar.Save(this.GetUniqueFileName(mboxFile + "\\" + subject + StringDecoder.DecryptString(592797707), StringDecoder.DecryptString(592797707)), AppointmentSaveFormat.Ics);
                     this.Invoke(new MethodInvoker(this.IncrementProgressBar));
                     count++;
                 }
