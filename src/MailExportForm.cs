@@ -32,8 +32,8 @@ public sealed partial class MailExportForm : Form
     private bool pstSplit;
     private decimal splitValue;
     private string splitPstFormat;
-    private bool exchange;
-    private string exchangeEmailId;
+    private bool intoOwnFolders;
+    private string newFolderName;
     private bool enableLog;
     private string logFilePath;
     private bool convertCalendar;
@@ -104,14 +104,14 @@ public sealed partial class MailExportForm : Form
     /// <summary>
     /// Initializes a new instance of the form for uploads to an Exchange mailbox.
     /// </summary>
-    public MailExportForm(IEWSClient exchangeClientAPI, TreeView treeViewFolders, string saveType, bool exchange, string exchangeEmailId, bool dateFilter, DateTime fromDate, DateTime toDate, bool enableLog, string logFilePath, bool convertContacts, bool convertCalendar, string destinationFolder, bool isTrial)
+    public MailExportForm(IEWSClient exchangeClientAPI, TreeView treeViewFolders, string saveType, bool intoOwnFolders, string newFolderName, bool dateFilter, DateTime fromDate, DateTime toDate, bool enableLog, string logFilePath, bool convertContacts, bool convertCalendar, string destinationFolder, bool isTrial)
     {
         this.InitializeComponent();
         this.treeViewFolders.Nodes.Add((TreeNode)treeViewFolders.Nodes[0].Clone());
         this.SetExchangeClient(exchangeClientAPI);
         this.saveType = saveType;
-        this.exchange = exchange;
-        this.exchangeEmailId = exchangeEmailId;
+        this.intoOwnFolders = intoOwnFolders;
+        this.newFolderName = newFolderName;
         this.dateFilter = dateFilter;
         this.fromDate = fromDate;
         this.toDate = toDate;
@@ -121,7 +121,7 @@ public sealed partial class MailExportForm : Form
         this.logFilePath = logFilePath;
         this.convertContacts = convertContacts;
         this.convertCalendar = convertCalendar;
-        this.exchangeEmailId = this.exchangeEmailId == null ? string.Empty : this.exchangeEmailId;
+        this.newFolderName = this.newFolderName == null ? string.Empty : this.newFolderName;
         if (this.enableLog == true)
         {
             Directory.CreateDirectory(this.logFilePath + "\\NordeLix_Logs");
@@ -437,9 +437,9 @@ public sealed partial class MailExportForm : Form
 
             if (!this.convertContacts && !this.convertCalendar)
             {
-                if (this.exchange)
+                if (this.intoOwnFolders)
                 {
-                    if (this.exchangeEmailId == string.Empty)
+                    if (this.newFolderName == string.Empty)
                     {
                         try
                         {
@@ -479,8 +479,8 @@ public sealed partial class MailExportForm : Form
                         {
                             ExchangeFolderInfo outerFolderInfo = new ExchangeFolderInfo();
                             ExchangeFolderInfo innerFolderInfo = new ExchangeFolderInfo();
-                            if (!this.exchangeClientAPI.FolderExists(this.exchangeClientAPI.MailboxInfo.RootUri, this.exchangeEmailId, out outerFolderInfo))
-                                outerFolderInfo = this.exchangeClientAPI.CreateFolder(this.exchangeClientAPI.MailboxInfo.RootUri, this.exchangeEmailId);
+                            if (!this.exchangeClientAPI.FolderExists(this.exchangeClientAPI.MailboxInfo.RootUri, this.newFolderName, out outerFolderInfo))
+                                outerFolderInfo = this.exchangeClientAPI.CreateFolder(this.exchangeClientAPI.MailboxInfo.RootUri, this.newFolderName);
 
                             foreach (TreeNode rootNode in this.treeViewFolders.Nodes[0].Nodes)
                             {
@@ -518,7 +518,7 @@ public sealed partial class MailExportForm : Form
                 }
                 else
                 {
-                    if (this.exchangeEmailId == string.Empty)
+                    if (this.newFolderName == string.Empty)
                     {
                         try
                         {
@@ -572,8 +572,8 @@ public sealed partial class MailExportForm : Form
                             ExchangeFolderInfo subFolderInfo = new ExchangeFolderInfo();
                             if (outerFolderInfo != null)
                             {
-                                if (!this.exchangeClientAPI.FolderExists(outerFolderInfo.Uri, this.exchangeEmailId, out innerFolderInfo))
-                                    innerFolderInfo = this.exchangeClientAPI.CreateFolder(outerFolderInfo.Uri, this.exchangeEmailId);
+                                if (!this.exchangeClientAPI.FolderExists(outerFolderInfo.Uri, this.newFolderName, out innerFolderInfo))
+                                    innerFolderInfo = this.exchangeClientAPI.CreateFolder(outerFolderInfo.Uri, this.newFolderName);
 
                                 foreach (TreeNode rootNode in this.treeViewFolders.Nodes[0].Nodes)
                                 {
@@ -840,9 +840,9 @@ public sealed partial class MailExportForm : Form
             ExchangeFolderInfo folderInfo = new ExchangeFolderInfo();
             MailMessage mailMessage;
 
-            if (this.exchange)
+            if (this.intoOwnFolders)
             {
-                if (this.exchangeEmailId == string.Empty)
+                if (this.newFolderName == string.Empty)
                 {
                     folderInfo = this.exchangeClientAPI.GetFolderInfo(this.exchangeClientAPI.MailboxInfo.ContactsUri);
                 }
@@ -851,8 +851,8 @@ public sealed partial class MailExportForm : Form
                     ExchangeFolderInfo tempInfo = new ExchangeFolderInfo();
                     ExchangeFolderInfo tempInfo2 = new ExchangeFolderInfo();
 
-                    if (!this.exchangeClientAPI.FolderExists(this.exchangeClientAPI.MailboxInfo.RootUri, this.exchangeEmailId, out tempInfo))
-                        tempInfo = this.exchangeClientAPI.CreateFolder(this.exchangeClientAPI.MailboxInfo.RootUri, this.exchangeEmailId);
+                    if (!this.exchangeClientAPI.FolderExists(this.exchangeClientAPI.MailboxInfo.RootUri, this.newFolderName, out tempInfo))
+                        tempInfo = this.exchangeClientAPI.CreateFolder(this.exchangeClientAPI.MailboxInfo.RootUri, this.newFolderName);
 
                     if (!this.exchangeClientAPI.FolderExists(tempInfo.Uri, mailBoxName, out tempInfo2))
                         tempInfo2 = this.exchangeClientAPI.CreateFolder(tempInfo.Uri, mailBoxName);
@@ -863,7 +863,7 @@ public sealed partial class MailExportForm : Form
             }
             else
             {
-                if (this.exchangeEmailId == string.Empty)
+                if (this.newFolderName == string.Empty)
                 {
                     ExchangeFolderInfo tempInfo = this.exchangeClientAPI.GetFolderInfo("inbox");
                     if (tempInfo != null)
@@ -885,8 +885,8 @@ public sealed partial class MailExportForm : Form
 
                     if (tempInfo != null)
                     {
-                        if (!this.exchangeClientAPI.FolderExists(tempInfo.Uri, this.exchangeEmailId, out tempInfo2))
-                            tempInfo2 = this.exchangeClientAPI.CreateFolder(tempInfo.Uri, this.exchangeEmailId);
+                        if (!this.exchangeClientAPI.FolderExists(tempInfo.Uri, this.newFolderName, out tempInfo2))
+                            tempInfo2 = this.exchangeClientAPI.CreateFolder(tempInfo.Uri, this.newFolderName);
 
                         if (!this.exchangeClientAPI.FolderExists(tempInfo2.Uri, mailBoxName, out tempInfo3))
                             tempInfo3 = this.exchangeClientAPI.CreateFolder(tempInfo2.Uri, mailBoxName);
@@ -915,7 +915,7 @@ public sealed partial class MailExportForm : Form
                 {
                     mailMessage = messageContext.Message.ToMailMessage(new MailConversionOptions { ConvertAsTnef = true });
 
-                    if (this.exchange && this.exchangeEmailId == string.Empty)
+                    if (this.intoOwnFolders && this.newFolderName == string.Empty)
                         this.exchangeClientAPI.CreateContact((MapiContact)messageContext.Message.ToMapiMessageItem());
                     else
                         this.exchangeClientAPI.AppendMessage(folderInfo.Uri, mailMessage);
@@ -961,9 +961,9 @@ public sealed partial class MailExportForm : Form
 
             if (parentFolderInfo == null)
             {
-                if (this.exchange)
+                if (this.intoOwnFolders)
                 {
-                    if (this.exchangeEmailId == string.Empty)
+                    if (this.newFolderName == string.Empty)
                     {
                         folderInfo = this.exchangeClientAPI.GetFolderInfo(this.exchangeClientAPI.MailboxInfo.CalendarUri);
                     }
@@ -972,8 +972,8 @@ public sealed partial class MailExportForm : Form
                         ExchangeFolderInfo tempInfo = new ExchangeFolderInfo();
                         ExchangeFolderInfo tempInfo2 = new ExchangeFolderInfo();
 
-                        if (!this.exchangeClientAPI.FolderExists(this.exchangeClientAPI.MailboxInfo.RootUri, this.exchangeEmailId, out tempInfo))
-                            tempInfo = this.exchangeClientAPI.CreateFolder(this.exchangeClientAPI.MailboxInfo.RootUri, this.exchangeEmailId);
+                        if (!this.exchangeClientAPI.FolderExists(this.exchangeClientAPI.MailboxInfo.RootUri, this.newFolderName, out tempInfo))
+                            tempInfo = this.exchangeClientAPI.CreateFolder(this.exchangeClientAPI.MailboxInfo.RootUri, this.newFolderName);
 
                         if (!this.exchangeClientAPI.FolderExists(tempInfo.Uri, mailBoxName, out tempInfo2))
                             tempInfo2 = this.exchangeClientAPI.CreateFolder(tempInfo.Uri, mailBoxName);
@@ -984,7 +984,7 @@ public sealed partial class MailExportForm : Form
                 }
                 else
                 {
-                    if (this.exchangeEmailId == string.Empty)
+                    if (this.newFolderName == string.Empty)
                     {
                         ExchangeFolderInfo tempInfo = this.exchangeClientAPI.GetFolderInfo("inbox");
 
@@ -1007,8 +1007,8 @@ public sealed partial class MailExportForm : Form
 
                         if (tempInfo != null)
                         {
-                            if (!this.exchangeClientAPI.FolderExists(tempInfo.Uri, this.exchangeEmailId, out tempInfo2))
-                                tempInfo2 = this.exchangeClientAPI.CreateFolder(tempInfo.Uri, this.exchangeEmailId);
+                            if (!this.exchangeClientAPI.FolderExists(tempInfo.Uri, this.newFolderName, out tempInfo2))
+                                tempInfo2 = this.exchangeClientAPI.CreateFolder(tempInfo.Uri, this.newFolderName);
 
                             if (!this.exchangeClientAPI.FolderExists(tempInfo2.Uri, mailBoxName, out tempInfo3))
                                 tempInfo3 = this.exchangeClientAPI.CreateFolder(tempInfo2.Uri, mailBoxName);
