@@ -22,7 +22,7 @@ public sealed partial class MailExportForm : Form
 {
     #region Fields
 
-    private string pstFilePath;
+    private string destFolderPath;
     private string fileNameFormat;
     private string saveType;
     private bool dateFilter;
@@ -38,7 +38,7 @@ public sealed partial class MailExportForm : Form
     private string logFilePath;
     private bool convertCalendar;
     private bool convertContacts;
-    private string destinationFolder;
+    private string folderType;
     private bool singlePst;
 
     //for thread
@@ -75,11 +75,11 @@ public sealed partial class MailExportForm : Form
     /// <summary>
     /// Initializes a new instance of the form for conversions into PST files.
     /// </summary>
-    public MailExportForm(TreeView treeViewFolders, string pstFilePath, string saveType, decimal splitValue, string splitPstFormat, bool dateFilter, DateTime fromDate, DateTime toDate, string destinationFolder, bool singlePst, bool enableLog, string logFilePath, bool pstSplit, bool isTrial)
+    public MailExportForm(TreeView treeViewFolders, string destFolderPath, string saveType, decimal splitValue, string splitPstFormat, bool dateFilter, DateTime fromDate, DateTime toDate, string folderType, bool singlePst, bool enableLog, string logFilePath, bool pstSplit, bool isTrial)
     {
         this.InitializeComponent();
         this.treeViewFolders.Nodes.Add((TreeNode)treeViewFolders.Nodes[0].Clone());
-        this.pstFilePath = pstFilePath;
+        this.destFolderPath = destFolderPath;
         this.saveType = saveType;
         this.pstSplit = pstSplit;
         this.splitValue = splitValue;
@@ -87,7 +87,7 @@ public sealed partial class MailExportForm : Form
         this.dateFilter = dateFilter;
         this.fromDate = fromDate;
         this.toDate = toDate;
-        this.destinationFolder = destinationFolder;
+        this.folderType = folderType;
         this.singlePst = singlePst;
         this.isTrial = isTrial;
         this.enableLog = enableLog;
@@ -104,7 +104,7 @@ public sealed partial class MailExportForm : Form
     /// <summary>
     /// Initializes a new instance of the form for uploads to an Exchange mailbox.
     /// </summary>
-    public MailExportForm(IEWSClient exchangeClientAPI, TreeView treeViewFolders, string saveType, bool intoOwnFolders, string newFolderName, bool dateFilter, DateTime fromDate, DateTime toDate, bool enableLog, string logFilePath, bool convertContacts, bool convertCalendar, string destinationFolder, bool isTrial)
+    public MailExportForm(IEWSClient exchangeClientAPI, TreeView treeViewFolders, string saveType, bool intoOwnFolders, string newFolderName, bool dateFilter, DateTime fromDate, DateTime toDate, bool enableLog, string logFilePath, bool convertContacts, bool convertCalendar, string folderType, bool isTrial)
     {
         this.InitializeComponent();
         this.treeViewFolders.Nodes.Add((TreeNode)treeViewFolders.Nodes[0].Clone());
@@ -115,7 +115,7 @@ public sealed partial class MailExportForm : Form
         this.dateFilter = dateFilter;
         this.fromDate = fromDate;
         this.toDate = toDate;
-        this.destinationFolder = destinationFolder;
+        this.folderType = folderType;
         this.isTrial = isTrial;
         this.enableLog = enableLog;
         this.logFilePath = logFilePath;
@@ -134,17 +134,17 @@ public sealed partial class MailExportForm : Form
     /// <summary>
     /// Initializes a new instance of the form for exports into files.
     /// </summary>
-    public MailExportForm(TreeView treeViewFolders, string fileNameFormat, string pstFilePath, string saveType, bool dateFilter, DateTime fromDate, DateTime toDate, string destinationFolder, bool enableLog, string logFilePath, bool isTrial)
+    public MailExportForm(TreeView treeViewFolders, string fileNameFormat, string destFolderPath, string saveType, bool dateFilter, DateTime fromDate, DateTime toDate, string folderType, bool enableLog, string logFilePath, bool isTrial)
     {
         this.InitializeComponent();
         this.treeViewFolders.Nodes.Add((TreeNode)treeViewFolders.Nodes[0].Clone());
         this.fileNameFormat = fileNameFormat;
-        this.pstFilePath = pstFilePath;
+        this.destFolderPath = destFolderPath;
         this.saveType = saveType;
         this.dateFilter = dateFilter;
         this.fromDate = fromDate;
         this.toDate = toDate;
-        this.destinationFolder = destinationFolder;
+        this.folderType = folderType;
         this.isTrial = isTrial;
         this.enableLog = enableLog;
         this.logFilePath = logFilePath;
@@ -239,7 +239,7 @@ public sealed partial class MailExportForm : Form
         {
             if (this.singlePst == true)
             {
-                using (PersonalStorage pst = PersonalStorage.Create(this.pstFilePath + "\\MD_PST_" + DateTime.Now.ToLongTimeString().Replace(":", string.Empty).Replace("\\", string.Empty) + ".pst", FileFormatVersion.Unicode))
+                using (PersonalStorage pst = PersonalStorage.Create(this.destFolderPath + "\\MD_PST_" + DateTime.Now.ToLongTimeString().Replace(":", string.Empty).Replace("\\", string.Empty) + ".pst", FileFormatVersion.Unicode))
                 {
                     pst.Store.ChangeDisplayName("Converted Mailbox");
                     long tempFileSize = 0;
@@ -285,7 +285,7 @@ public sealed partial class MailExportForm : Form
                             this.progressBarMax = (int)(tempFileSize / filesize);
                             pst.StorageProcessed += new StorageProcessedEventHandler(this.Pst_StorageProcessed);
                             pst.ItemMoved += new ItemMovedEventHandler(this.Pst_ItemMoved);
-                            pst.SplitInto(filesize, this.pstFilePath + "\\");
+                            pst.SplitInto(filesize, this.destFolderPath + "\\");
                             this.Invoke(new MethodInvoker(this.OnSplitEnd));
 
                             if (this.enableLog == true)
@@ -322,7 +322,7 @@ public sealed partial class MailExportForm : Form
                     this.CheckCheckedValue(nodeContext.Node);
                     if (this.isChecked)
                     {
-                        using (PersonalStorage pst = PersonalStorage.Create(this.pstFilePath + "\\" + Path.GetFileNameWithoutExtension(nodeContext.Node.Name) + "_" + DateTime.Now.ToLongTimeString().Replace(":", string.Empty).Replace("\\", string.Empty) + ".pst", FileFormatVersion.Unicode))
+                        using (PersonalStorage pst = PersonalStorage.Create(this.destFolderPath + "\\" + Path.GetFileNameWithoutExtension(nodeContext.Node.Name) + "_" + DateTime.Now.ToLongTimeString().Replace(":", string.Empty).Replace("\\", string.Empty) + ".pst", FileFormatVersion.Unicode))
                         {
                             pst.Store.ChangeDisplayName(Path.GetFileNameWithoutExtension(nodeContext.Node.Name));
 
@@ -360,7 +360,7 @@ public sealed partial class MailExportForm : Form
                                     this.progressBarMax = (int)(tempFileSize / filesize);
                                     pst.StorageProcessed += new StorageProcessedEventHandler(this.Pst_StorageProcessed);
                                     pst.ItemMoved += new ItemMovedEventHandler(this.Pst_ItemMoved);
-                                    pst.SplitInto(filesize, this.pstFilePath + "\\");
+                                    pst.SplitInto(filesize, this.destFolderPath + "\\");
                                     this.Invoke(new MethodInvoker(this.OnSplitEnd));
 
                                     if (this.enableLog == true)
@@ -627,7 +627,7 @@ public sealed partial class MailExportForm : Form
                 OlmStorage olmFile = new OlmStorage(rootNode.Name);
                 try
                 {
-                    mboxFile = this.pstFilePath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
+                    mboxFile = this.destFolderPath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
                     Directory.CreateDirectory(mboxFile);
 
                     foreach (OlmFolder folderItem in olmFile.FolderHierarchy)
@@ -652,7 +652,7 @@ public sealed partial class MailExportForm : Form
                 OlmStorage olmFile = new OlmStorage(rootNode.Name);
                 try
                 {
-                    mboxFile = this.pstFilePath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
+                    mboxFile = this.destFolderPath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
                     Directory.CreateDirectory(mboxFile);
 
                     foreach (OlmFolder folderItem in olmFile.FolderHierarchy)
@@ -677,7 +677,7 @@ public sealed partial class MailExportForm : Form
                 OlmStorage olmFile = new OlmStorage(rootNode.Name);
                 try
                 {
-                    csvFolder = this.pstFilePath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
+                    csvFolder = this.destFolderPath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
                     Directory.CreateDirectory(csvFolder);
 
                     foreach (OlmFolder folderItem in olmFile.FolderHierarchy)
@@ -704,7 +704,7 @@ public sealed partial class MailExportForm : Form
                 this.CheckCheckedValue(rootNode);
                 if (this.isChecked)
                 {
-                    mboxFile = this.pstFilePath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
+                    mboxFile = this.destFolderPath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
                     Directory.CreateDirectory(mboxFile);
                     OlmStorage olmFile = new OlmStorage(rootNode.Name);
                     try
@@ -748,7 +748,7 @@ public sealed partial class MailExportForm : Form
                 this.CheckCheckedValue(rootNode);
                 if (this.isChecked)
                 {
-                    mboxFile = this.pstFilePath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
+                    mboxFile = this.destFolderPath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
                     Directory.CreateDirectory(mboxFile);
 
                     OlmStorage olmFile = new OlmStorage(rootNode.Name);
@@ -781,7 +781,7 @@ public sealed partial class MailExportForm : Form
                 this.CheckCheckedValue(rootNode);
                 if (this.isChecked)
                 {
-                    mboxFile = this.pstFilePath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
+                    mboxFile = this.destFolderPath + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name);
                     Directory.CreateDirectory(mboxFile);
                     OlmStorage olmFile = new OlmStorage(rootNode.Name);
                     try
