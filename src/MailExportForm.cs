@@ -30,8 +30,8 @@ public sealed partial class MailExportForm : Form
     private DateTime toDate;
     private bool isTrial;
     private bool pstSplit;
-    private decimal splitValue;
-    private string splitPstFormat;
+    private decimal splitSize;
+    private string splitUnit;
     private bool intoOwnFolders;
     private string newFolderName;
     private bool enableLog;
@@ -75,15 +75,15 @@ public sealed partial class MailExportForm : Form
     /// <summary>
     /// Initializes a new instance of the form for conversions into PST files.
     /// </summary>
-    public MailExportForm(TreeView treeViewFolders, string destFolderPath, string saveType, decimal splitValue, string splitPstFormat, bool dateFilter, DateTime fromDate, DateTime toDate, string folderType, bool singlePst, bool enableLog, string logFilePath, bool pstSplit, bool isTrial)
+    public MailExportForm(TreeView treeViewFolders, string destFolderPath, string saveType, decimal splitSize, string splitUnit, bool dateFilter, DateTime fromDate, DateTime toDate, string folderType, bool singlePst, bool enableLog, string logFilePath, bool pstSplit, bool isTrial)
     {
         this.InitializeComponent();
         this.treeViewFolders.Nodes.Add((TreeNode)treeViewFolders.Nodes[0].Clone());
         this.destFolderPath = destFolderPath;
         this.saveType = saveType;
         this.pstSplit = pstSplit;
-        this.splitValue = splitValue;
-        this.splitPstFormat = splitPstFormat;
+        this.splitSize = splitSize;
+        this.splitUnit = splitUnit;
         this.dateFilter = dateFilter;
         this.fromDate = fromDate;
         this.toDate = toDate;
@@ -281,7 +281,7 @@ public sealed partial class MailExportForm : Form
                             }
 
                             this.Invoke(new MethodInvoker(this.OnSplitStart));
-                            long filesize = (long)(this.splitPstFormat == StringDecoder.DecryptString(592803077) ? this.splitValue * 1000000L : this.splitValue * 1000000000L);
+                            long filesize = (long)(this.splitUnit == StringDecoder.DecryptString(592803077) ? this.splitSize * 1000000L : this.splitSize * 1000000000L);
                             this.progressBarMax = (int)(tempFileSize / filesize);
                             pst.StorageProcessed += new StorageProcessedEventHandler(this.Pst_StorageProcessed);
                             pst.ItemMoved += new ItemMovedEventHandler(this.Pst_ItemMoved);
@@ -356,7 +356,7 @@ public sealed partial class MailExportForm : Form
                                     }
 
                                     this.Invoke(new MethodInvoker(nodeContext.ShowSplitStart));
-                                    long filesize = (long)(this.splitPstFormat == StringDecoder.DecryptString(592803077) ? this.splitValue * 1000000L : this.splitValue * 1000000000L);
+                                    long filesize = (long)(this.splitUnit == StringDecoder.DecryptString(592803077) ? this.splitSize * 1000000L : this.splitSize * 1000000000L);
                                     this.progressBarMax = (int)(tempFileSize / filesize);
                                     pst.StorageProcessed += new StorageProcessedEventHandler(this.Pst_StorageProcessed);
                                     pst.ItemMoved += new ItemMovedEventHandler(this.Pst_ItemMoved);
