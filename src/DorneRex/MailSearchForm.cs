@@ -264,8 +264,7 @@ namespace DorneRex
 
                     using (OlmStorage olmStorage = new OlmStorage(node.Name))
                     {
-                    OlmFolder fold = (OlmFolder)node.Tag;
-                    foreach (MapiMessage mapiMessage in olmStorage.EnumerateMessages(fold))
+                    foreach (MapiMessage mapiMessage in olmStorage.EnumerateMessages((OlmFolder)node.Tag))
                     {
                         try
                         {
