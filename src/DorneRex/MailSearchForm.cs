@@ -352,9 +352,9 @@ namespace DorneRex
                 }
                 if (node.Nodes.Count > 0)
                 {
-                    foreach (TreeNode node2 in node.Nodes)
+                    foreach (TreeNode childNode in node.Nodes)
                     {
-                        this.SearchFolder(node2);
+                        this.SearchFolder(childNode);
                     }
                 }
             }
@@ -755,9 +755,9 @@ namespace DorneRex
             {
                 if (node.Nodes.Count > 0)
                 {
-                    foreach (TreeNode node2 in node.Nodes)
+                    foreach (TreeNode childNode in node.Nodes)
                     {
-                        this.FindCheckedNode(node2);
+                        this.FindCheckedNode(childNode);
                     }
                 }
             }
