@@ -856,10 +856,9 @@ namespace DorneRex
         {
             if (this.messageList.SelectedItems.Count > 0)
             {
-                int item = this.messageList.Items.IndexOf((this.messageList.SelectedItems)[0]);
-                MapiMessage mapiMessage_ = this.foundMessages[item];
-                MessagePreviewForm writeEmailMessageForm = new MessagePreviewForm(mapiMessage_, this.GetTrialMode());
-                writeEmailMessageForm.ShowDialog();
+                MapiMessage mapiMessage = this.foundMessages[this.messageList.Items.IndexOf(this.messageList.SelectedItems[0])];
+                MessagePreviewForm previewForm = new MessagePreviewForm(mapiMessage, this.GetTrialMode());
+                previewForm.ShowDialog();
             }
             else
             {
