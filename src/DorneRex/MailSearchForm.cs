@@ -486,8 +486,8 @@ namespace DorneRex
                     {
                         checkedList.Add(foundMessages[i]);
                     }
-                    ExportForm2 optionsForm= new ExportForm2(checkedList, this.GetTrialMode());
-                    optionsForm.ShowDialog(this);
+                    ExportForm2 exportForm = new ExportForm2(checkedList, this.GetTrialMode());
+                    exportForm.ShowDialog(this);
                 }
                 else
                 {
