@@ -257,18 +257,13 @@ namespace DorneRex
             {
                 if (node.Checked)
                 {
-                    bool matchesUnread = false;
-                    bool matchesRead = false;
-                    bool matchesAttachment = false;
-                    MailMessage mailMessage = new MailMessage();
-
                     using (OlmStorage olmStorage = new OlmStorage(node.Name))
                     {
                     foreach (MapiMessage mapiMessage in olmStorage.EnumerateMessages((OlmFolder)node.Tag))
                     {
                         try
                         {
-                            mailMessage = mapiMessage.ToMailMessage(new MailConversionOptions { ConvertAsTnef = true });
+                            MailMessage mailMessage = mapiMessage.ToMailMessage(new MailConversionOptions { ConvertAsTnef = true });
 
                             // Only the date part is compared, and both ends are inclusive. With
                             // both pickers on 1 March, a message delivered at 23:59 on 1 March is
@@ -279,15 +274,15 @@ namespace DorneRex
                                 continue;
 
                             // Only Unread keeps the unread messages, and Only Read the read ones.
-                            matchesUnread = (!this.onlyUnreadCheckBox.Checked ||
+                            bool matchesUnread = (!this.onlyUnreadCheckBox.Checked ||
                                     !mapiMessage.Flags.HasFlag(MapiMessageFlags.MSGFLAG_READ));
 
-                            matchesRead = (this.onlyReadCheckBox.Checked ?
+                            bool matchesRead = (this.onlyReadCheckBox.Checked ?
                                     (mapiMessage.Flags.HasFlag(MapiMessageFlags.MSGFLAG_READ)) : true);
 
                             // When With Attachment is ticked, the converted message must carry at
                             // least one attachment.
-                            matchesAttachment = (!this.withAttachmentCheckBox.Checked || mailMessage.Attachments.Count > 0);
+                            bool matchesAttachment = (!this.withAttachmentCheckBox.Checked || mailMessage.Attachments.Count > 0);
 
                             // Only one field is tested. When no radio button is checked, the body
                             // branch below is taken.
