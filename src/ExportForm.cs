@@ -438,7 +438,7 @@ public sealed class ExportForm : Form
         }
     }
 
-    private void rbStructure_CheckedChanged(object sender, EventArgs e)
+    private void rbDelete_CheckedChanged(object sender, EventArgs e)
     {
         // rbDelete is the default choice. While it is selected, the whole tree is checked and
         // locked. Switching away clears and unlocks it, so the user has to pick folders.
@@ -455,10 +455,10 @@ public sealed class ExportForm : Form
     }
 
     /// <summary>
-    /// rbNoDelete is wired here and rbDelete to rbStructure_CheckedChanged. Both read
-    /// rbDelete.Checked, so the second event of a switch reapplies the same state.
+    /// Like rbDelete_CheckedChanged, it reads rbDelete.Checked, so the second event of a switch
+    /// reapplies the same state.
     /// </summary>
-    private void rbDelete_CheckedChanged(object sender, EventArgs e)
+    private void rbNoDelete_CheckedChanged(object sender, EventArgs e)
     {
         if (rbDelete.Checked)
         {
@@ -766,7 +766,7 @@ public sealed class ExportForm : Form
         this.rbNoDelete.Text = StringDecoder.DecryptString(592797285);
         this.rbNoDelete.TextImageRelation = TextImageRelation.ImageBeforeText;
         this.rbNoDelete.UseVisualStyleBackColor = true;
-        this.rbNoDelete.CheckedChanged += new EventHandler(this.rbDelete_CheckedChanged);
+        this.rbNoDelete.CheckedChanged += new EventHandler(this.rbNoDelete_CheckedChanged);
         // 
         // rbDelete
         // 
@@ -782,7 +782,7 @@ public sealed class ExportForm : Form
         this.rbDelete.Text = StringDecoder.DecryptString(592797331);
         this.rbDelete.TextImageRelation = TextImageRelation.ImageBeforeText;
         this.rbDelete.UseVisualStyleBackColor = true;
-        this.rbDelete.CheckedChanged += new EventHandler(this.rbStructure_CheckedChanged);
+        this.rbDelete.CheckedChanged += new EventHandler(this.rbDelete_CheckedChanged);
         // 
         // cancel_btn
         // 
