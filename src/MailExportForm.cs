@@ -2585,9 +2585,7 @@ public sealed partial class MailExportForm : Form
                 try
                 {
                     ExchangeFolderInfo folderInfo = new ExchangeFolderInfo();
-                    ExchangeFolderInfoCollection subFolders = client.ListSubFolders(client.MailboxInfo.CalendarUri);
-                    MailMessage mailMessage;
-                    foreach (ExchangeFolderInfo subFolder in subFolders)
+                    foreach (ExchangeFolderInfo subFolder in client.ListSubFolders(client.MailboxInfo.CalendarUri))
                     {
                         if (subFolder.DisplayName == StringDecoder.DecryptString(592804153))
                         {
@@ -2598,7 +2596,7 @@ public sealed partial class MailExportForm : Form
                     if (folderInfo.Uri == null)
                         folderInfo = client.CreateFolder(client.MailboxInfo.CalendarUri, StringDecoder.DecryptString(592804153));
 
-                    mailMessage = message.ToMailMessage(new MailConversionOptions { ConvertAsTnef = true });
+                    MailMessage mailMessage = message.ToMailMessage(new MailConversionOptions { ConvertAsTnef = true });
                     client.AppendMessage(folderInfo.Uri, mailMessage);
                     this.Invoke(new MethodInvoker(this.IncrementProgressBar));
                 }
