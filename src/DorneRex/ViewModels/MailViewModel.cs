@@ -257,12 +257,12 @@ public partial class MailViewModel : ViewModelBase
         }
     }
 
-    public async Task PopulateTree(string pstFilePath)
+    public async Task PopulateTree(string filePath)
     {
-        var folders = await _pstDataService.GetEmailFoldersAsync(pstFilePath);
+        var folders = await _pstDataService.GetEmailFoldersAsync(filePath);
         // PopulateTreeAsync may return null, and then nothing is added; the first child of the root
         // is selected only when one exists.
-        var rootNode = await PSTHelper.PopulateTreeAsync(pstFilePath, folders); 
+        var rootNode = await PSTHelper.PopulateTreeAsync(filePath, folders); 
         if (rootNode is not null) Nodes.Add(rootNode);
         if (rootNode?.Nodes.Count > 0)
             SelectedNode = rootNode.Nodes[0];
