@@ -709,8 +709,8 @@ public sealed partial class MailExportForm : Form
                     OlmStorage olmFile = new OlmStorage(rootNode.Name);
                     try
                     {
-                        string tempMboxFile = mboxFile + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name) + DateTime.Now.ToLongTimeString().Replace(":", string.Empty).Replace("\\", string.Empty) + ".mbox";
-                        FileStream fsStream = new FileStream(tempMboxFile, FileMode.Create, FileAccess.ReadWrite);
+                        string mboxFileName = mboxFile + "\\" + Path.GetFileNameWithoutExtension(rootNode.Name) + DateTime.Now.ToLongTimeString().Replace(":", string.Empty).Replace("\\", string.Empty) + ".mbox";
+                        FileStream fsStream = new FileStream(mboxFileName, FileMode.Create, FileAccess.ReadWrite);
                         try
                         {
                             using (MboxrdStorageWriter writer = new MboxrdStorageWriter(fsStream, false))
