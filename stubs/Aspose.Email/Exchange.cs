@@ -113,8 +113,7 @@ namespace Aspose.Email.Clients.Exchange.WebService
 
         public bool FolderExists(string parentFolderUri, string folderName)
         {
-            ExchangeFolderInfo info;
-            return this.FolderExists(parentFolderUri, folderName, out info);
+            return this.FolderExists(parentFolderUri, folderName, out _);
         }
 
         public bool FolderExists(string parentFolderUri, string folderName, out ExchangeFolderInfo folderInfo)

@@ -45,7 +45,7 @@ namespace Aspose.Email
                 }
                 else if (c > 127)
                 {
-                    sb.Append(@"\u").Append((int)(short)c).Append('?');
+                    sb.Append(@"\u").Append((short)c).Append('?');
                 }
                 else if (c != '\r')
                 {
