@@ -64,7 +64,7 @@ public class TabTests
 
         // An item's details in its flyout; one item selected in the two lists at a time.
         events.SelectedIndex = 0;
-        var appointment = (Control)appointments.ContainerFromIndex(1)!.GetVisualDescendants().OfType<Border>().First(b => FlyoutBase.GetAttachedFlyout(b) is not null);
+        var appointment = appointments.ContainerFromIndex(1)!.GetVisualDescendants().OfType<Border>().First(b => FlyoutBase.GetAttachedFlyout(b) is not null);
         Click(window, appointment);
         var details = FlyoutBase.GetAttachedFlyout(appointment)!;
         Assert.True(details.IsOpen);

@@ -39,8 +39,8 @@ public static class TestApp
             .Save(Path.Combine(OlmArchiveBuilder.NewTempFolder(), "damaged.olm"));
         byte[] zip = File.ReadAllBytes(path);
         // The attachment's compression method, in the zip's central directory, becomes one no reader knows.
-        int name = zip.AsSpan().LastIndexOf("__Attachments/x.txt"u8);
-        zip[zip.AsSpan(0, name).LastIndexOf("PK\u0001\u0002"u8) + 10] = 99;
+        int nameOffset = zip.AsSpan().LastIndexOf("__Attachments/x.txt"u8);
+        zip[zip.AsSpan(0, nameOffset).LastIndexOf("PK\u0001\u0002"u8) + 10] = 99;
         File.WriteAllBytes(path, zip);
         return path;
     }

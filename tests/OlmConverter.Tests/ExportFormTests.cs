@@ -282,8 +282,7 @@ namespace OlmConverter.Tests
         {
             string dir;
             string sample = Ui.Sample(out dir);
-            string mailbox;
-            using (Ui ui = Exchange(out mailbox, () => Directory.Delete(Path.Combine(Environment.GetEnvironmentVariable("OLM_EXCHANGE_MAILBOX"), "Inbox"))).On<SourceSelectionDialog>(d =>
+            using (Ui ui = Exchange(out _, () => Directory.Delete(Path.Combine(Environment.GetEnvironmentVariable("OLM_EXCHANGE_MAILBOX"), "Inbox"))).On<SourceSelectionDialog>(d =>
             {
                 Ui.Find<RadioButton>(d, "inboxRadioButton").Checked = true;
                 Ui.Click(d, "okButton");

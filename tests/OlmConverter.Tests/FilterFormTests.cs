@@ -20,8 +20,7 @@ namespace OlmConverter.Tests
         /// <summary>The form with the mail folders (Inbox and Projects, Sent Items) ticked.</summary>
         private static MailSearchForm Open(bool trial)
         {
-            string dir;
-            MailSearchForm form = new MailSearchForm(Ui.Tree(Ui.Sample(out dir)), trial);
+            MailSearchForm form = new MailSearchForm(Ui.Tree(Ui.Sample(out _)), trial);
             form.Show();
             return TickMailFolders(form);
         }
@@ -233,9 +232,8 @@ namespace OlmConverter.Tests
         [Fact]
         public void FromTheStartTheTrialShowsTheNoticeInsteadOfSaving()
         {
-            string dir;
             MainForm mainForm = new MainForm();
-            mainForm.AddArchives(new[] { Ui.Sample(out dir) });
+            mainForm.AddArchives(new[] { Ui.Sample(out _) });
             mainForm.Show();
             Ui ui = new Ui().On<NoticeDialog>(f => f.Close());
             using (ui.On<MailSearchForm>(form =>

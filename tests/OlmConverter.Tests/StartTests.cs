@@ -12,8 +12,7 @@ namespace OlmConverter.Tests
         [Fact]
         public void OpenedArchivesShowTheirNestedFoldersAndOpenBothForms()
         {
-            string dir;
-            string archive = Ui.Sample(out dir);
+            string archive = Ui.Sample(out _);
             MainForm mainForm = new MainForm();
             mainForm.AddArchives(new[] { archive });
             TreeNode file = Ui.Find<TreeView>(mainForm, "archiveTree").Nodes[0].Nodes.Cast<TreeNode>().Single();
